@@ -1,0 +1,21 @@
+/*
+ * Grants one life per approved reward, capped at five, and reloads the rewarded ad once it is
+ * hidden.
+ */
+using UnityEngine;
+
+public class UnityAdsNextButton : MonoBehaviour
+{
+	public void onAppLovinEventReceived(string ev) {
+		if (ev.Contains("REWARDAPPROVEDINFO"))
+		{
+			if(LifeManager.Life < 5){
+				LifeManager.Life++;
+			}
+		}
+		else if (ev.Contains("HIDDENREWARDED"))
+		{
+			AppLovin.LoadRewardedInterstitial();
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class WallGenerator : MonoBehaviour {
+    [SerializeField]
+    private List<GameObject> wallList;
+
+    void Start()
+    {
+        int num = Random.Range(0, wallList.Count);
+        WallGenerate(wallList[num], wallList[num].transform.localPosition.x);
+    }
+
+    void WallGenerate(GameObject ga, float x)
+    {
+        GameObject reflectEffect = Instantiate(ga);
+
+        reflectEffect.transform.SetParent(this.transform, true);
+
+        reflectEffect.transform.localScale = new Vector3(1, 1, 1);
+
+        reflectEffect.transform.localPosition = new Vector3(x, 0, 0);
+
+        reflectEffect.gameObject.SetActive(true);
+    }
+}
