@@ -111,7 +111,7 @@ public class Ball : MonoBehaviour {
 			break;
 		}
 		if(ballType == BallType.Normal){
-			meshRenderer.material = userMaterialList [HomeManager.SelectBall - 1];
+			meshRenderer.material = userMaterialList [BallChangeManager.SelectBall - 1];
 		}
 			
 	}

@@ -570,7 +570,7 @@ public class BasketManager : MonoBehaviour
 
 		if(ScoreMode)
 		{
-			tTime += HomeManager.BallPlusTime(HomeManager.SelectBall);
+			tTime += HomeManager.BallPlusTime(BallChangeManager.SelectBall);
 		}
     }
 	
@@ -2001,7 +2001,7 @@ public class BasketManager : MonoBehaviour
 		{
 			ScoreModeCombo = nChain;
 		}
-		score += (int)((float)score * ((float)HomeManager.BallPlusScore(HomeManager.SelectBall) / (float)RangeMemori));
+		score += (int)((float)score * ((float)HomeManager.BallPlusScore(BallChangeManager.SelectBall) / (float)RangeMemori));
 
 		ScoreModeCoinGift();
 
