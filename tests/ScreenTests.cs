@@ -260,8 +260,10 @@ public class ScreenTests : SceneTest
 		timer.gameObject.SendMessage("OnApplicationPause", true);
 		Assert.Equal(2, LoginTimer.OneLoginSecond);
 		Seconds(1);
-		EngineHost.Quit();
+		timer.gameObject.SendMessage("OnApplicationPause", false);
 		Assert.Equal(5, LoginTimer.OneLoginSecond);
+		EngineHost.Quit();
+		Assert.Equal(8, LoginTimer.OneLoginSecond);
 	}
 
 	[Fact]
@@ -468,12 +470,12 @@ public class ScreenTests : SceneTest
 	public void MoversTurnSlideAndKeepTheirPose()
 	{
 		Random.InitState(7);
+		var keep = Make<RotateStop>();
 		var spin = Make<Rotate>();
 		var clockwise = Make<Rotate>();
 		Set(clockwise, "rightRotate", true);
 		var stepper = Make<Rotate>();
 		Set(stepper, "stop", true);
-		var keep = Make<RotateStop>();
 		var child = Make<CircleBaseChild>();
 		keep.transform.SetParent(spin.transform);
 		child.transform.SetParent(spin.transform);
@@ -507,13 +509,15 @@ public class ScreenTests : SceneTest
 		Assert.Equal(-41f, disperse.transform.localPosition.x);
 		Assert.Equal(13f, wallX());
 		BilliardManager.PauseFlg = true;
-		try { run(3); } finally { BilliardManager.PauseFlg = false; }
+		try { run(2); } finally { BilliardManager.PauseFlg = false; }
+		Assert.Equal(13f, wallX());
+		run(3);
 		Assert.Equal(13f, wallX());
 
-		run(20);
+		run(17);
 		Assert.Equal(91.667f, stepper.transform.eulerAngles.z, 2);
 		Assert.All(new[] { keep.transform.eulerAngles.z, child.transform.eulerAngles.z }, z => Assert.True(Math.Min(z, 360 - z) < 1e-3, "turned " + z));
-		Assert.Equal(new[] { -10f, 10f }, new[] { ys.Min(), ys.Max() });
+		Assert.Equal(new[] { 1f, -1f }, new[] { 10f, -10f }.Select(limit => ys.SkipWhile(y => y != limit).ElementAt(1)));
 		run(15);
 		Assert.True(stepper.transform.eulerAngles.z > 92);
 	}
