@@ -470,6 +470,7 @@ public class ScreenTests : SceneTest
 	public void MoversTurnSlideAndKeepTheirPose()
 	{
 		Random.InitState(7);
+		// made before its turning parent, whose Update then runs after its own: only LateUpdate undoes the turn
 		var keep = Make<RotateStop>();
 		var spin = Make<Rotate>();
 		var clockwise = Make<Rotate>();
@@ -494,6 +495,7 @@ public class ScreenTests : SceneTest
 		Action<int> run = n => { for (int i = 0; i < n; i++) { Frames(1); ys.Add(bob.transform.localPosition.y); } };
 		Func<float> wallX = () => wall.transform.localPosition.x;
 
+		// the wall from x 10 at 2 a frame: 8, 6, 4 → 5 and turns; the disperser from 0 at 9 a frame turns at -50
 		run(1);
 		Assert.Equal(12.5f, spin.transform.eulerAngles.z, 3);
 		Assert.Equal(347.5f, clockwise.transform.eulerAngles.z, 3);
