@@ -1,0 +1,116 @@
+// B1–B9: the basket mode played in the engine stand-in as a player drives it.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BasketTests : SceneTest
+{
+	BasketManager bm;
+	Ball template;
+
+	static object Get(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
+	T F<T>(string f) { return (T)Get(bm, f); }
+	string Txt(string f) { return F<Text>(f).text; }
+
+	// the scene: the manager with its lists filled, then its first frame
+	void Play(int stage, bool scoreMode = false)
+	{
+		BasketManager.StageNumber = stage;
+		BasketManager.ScoreMode = scoreMode;
+		PlayerPrefs.SetInt(BallChangeManager.SelectBallSave, 1);
+		if (LifeManager.Life == 0) LifeManager.Life = 5;
+		bm = Make<BasketManager>();
+		for (int i = 0; i < 10; i++) F<List<Sprite>>("plusSpriteList").Add(new Sprite { name = "digit" + i });
+		foreach (string list in new[] { "tutorialStage1List", "tutorialStage2List", "tutorialStage3List", "tutorialStage4List", "tutorialStage5List" })
+			for (int i = 0; i < 5; i++) F<List<GameObject>>(list).Add(new GameObject(list + i));
+		for (int i = 0; i < 3; i++) F<List<GameObject>>("defenseList").Add(new GameObject("defense" + i));
+		F<GameObject>("nextButton").SetActive(true);
+		template = F<Ball>("ball");
+		for (int i = 0; i < 3; i++) ((List<Material>)Get(template, "materialList")).Add(new Material { name = "special silver gold".Split(' ')[i] });
+		for (int i = 0; i < 12; i++) ((List<Material>)Get(template, "userMaterialList")).Add(new Material { name = "user" + i });
+		Frames(1);
+	}
+
+	Ball Next { get { return F<Ball>("nextBall"); } }
+
+	Ball Current { get { return F<Ball>("currentBall"); } }
+
+	// a flick from y0 up to y1 on the shoot button, one frame of drag between
+	void Flick(float y0, float y1)
+	{
+		EngineHost.MouseDown(new Vector3(360, y0, 0));
+		bm.InjectionButtonDown();
+		EngineHost.MouseMove(new Vector3(360, y1, 0));
+		Frames(1);
+		EngineHost.MouseUp(new Vector3(360, y1, 0));
+		bm.InjectionButtonUp();
+	}
+
+	// the contacts physics would deliver to the flying ball
+	void Pass(string tag) { Current.gameObject.SendMessage("OnTriggerEnter", new GameObject(tag) { tag = tag }.AddComponent<BoxCollider>()); }
+	void Hit(string tag) { Current.gameObject.SendMessage("OnCollisionEnter", new Collision(new GameObject(tag) { tag = tag })); }
+	void Goal(params string[] contacts)
+	{
+		Flick(100, 500);
+		foreach (string c in contacts) { Hit(c); Frames(4); }
+		Pass("Check");
+		Pass("Goal");
+		Seconds(0.6f);
+	}
+	void Miss() { Flick(100, 500); Hit("Floor"); Seconds(0.6f); }
+
+	[Fact]
+	public void B1_StartStageListsConditionsAndMakesTheFirstBallAtItsSpot()
+	{
+		Play(8);
+		Assert.Equal("クリア条件\n・6 ポイント獲得する\n\n\nゲームオーバー条件\n・MOVESが0になる\n・SpecialBallをはずす\n", Txt("conditionText"));
+		Assert.Equal("Stage 8", Txt("gStageNumberText"));
+		Assert.Equal("Stage 8", Txt("cStageNumberText"));
+		Assert.Equal("8", Txt("stageNumberText"));
+		Assert.Equal("6", Txt("gMovesText"));
+		Assert.True(Next.gameObject.activeSelf);
+		Assert.True(Next.rigidBody.isKinematic);
+		Assert.Equal(-2.6f, F<GameObject>("player").transform.localPosition.z, 3);
+		Assert.False(F<GameObject>("nextButton").activeSelf);
+	}
+
+	[Fact]
+	public void B2_AFlickUpLaunchesTheBallAndAShortOneIsCancelled()
+	{
+		Play(6);
+		Flick(100, 130);
+		Assert.True(Next.rigidBody.isKinematic);
+		Assert.Null(Current);
+		Flick(100, 400);
+		Assert.Equal(0.5f, F<Image>("powerGauge").fillAmount, 3);
+		Assert.False(Current.rigidBody.isKinematic);
+		Vector3 v = Current.rigidBody.velocity, at = Current.transform.position;
+		Assert.True(v.y > 0 && v.z > 0);
+		Frames(10);
+		Assert.True(Current.transform.position.z > at.z);
+	}
+
+	[Fact]
+	public void B3_GoalsScoreByContactAndComboAndAFloorContactIsAMiss()
+	{
+		Play(6);
+		Goal();
+		Assert.Equal("SCORE : 3", Txt("socreText"));
+		Assert.Equal("1/4", Txt("cNumText"));
+		Goal("Ring");
+		Assert.Equal("SCORE : 5", Txt("socreText"));
+		Assert.Equal("2", Txt("countText"));
+		Goal("Board");
+		Assert.Equal("SCORE : 6", Txt("socreText"));
+		Assert.Equal("3", Txt("countText"));
+		Assert.True(F<GameObject>("comboParent").activeSelf);
+		Miss();
+		Assert.False(F<GameObject>("comboParent").activeSelf);
+		Assert.Equal("2", Txt("gChainText"));
+		Assert.Equal("4", Txt("gMovesText"));
+		Goal();
+		Assert.Equal("SCORE : 9", Txt("socreText"));
+	}
+}
