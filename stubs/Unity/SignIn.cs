@@ -25,7 +25,8 @@ namespace UnityEngine
 	{
 		public static ISocialPlatform Active { get; set; }
 		public static ILocalUser localUser { get { return Active.localUser; } }
-		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
+		// with no platform activated, Unity's default local platform answers false
+		public static void ReportScore(long score, string board, Action<bool> callback) { if (Active != null) Active.ReportScore(score, board, callback); else if (callback != null) callback(false); }
 	}
 }
 
