@@ -19,7 +19,8 @@ public class BasketTests : SceneTest
 	{
 		BasketManager.StageNumber = stage;
 		BasketManager.ScoreMode = scoreMode;
-		PlayerPrefs.SetInt(BallChangeManager.SelectBallSave, 1);
+		BasketManager.ItemGold = BasketManager.ItemSilver = BasketManager.ItemTime = BasketManager.MovieShowFlg = false;
+		if (BallChangeManager.SelectBall == 0) BallChangeManager.SelectBall = 1;
 		if (LifeManager.Life == 0) LifeManager.Life = 5;
 		bm = Make<BasketManager>();
 		for (int i = 0; i < 10; i++) F<List<Sprite>>("plusSpriteList").Add(new Sprite { name = "digit" + i });
@@ -112,5 +113,80 @@ public class BasketTests : SceneTest
 		Assert.Equal("4", Txt("gMovesText"));
 		Goal();
 		Assert.Equal("SCORE : 9", Txt("socreText"));
+	}
+
+	[Fact]
+	public void B4_ClearGivesMedalsStarsCoinsLevelAndLifeAndGameOverMarksUnmetConditions()
+	{
+		StageSelectManager.Level = 7;
+		StageSelectManager.StarRecord(8, 1);
+		LifeManager.Life = 3;
+		Play(8);
+		for (int i = 0; i < 6; i++) Goal();
+		Frames(2);
+		Assert.False(F<GameObject>("clearDialog").activeSelf);
+		Seconds(2);
+		Assert.True(F<GameObject>("clearDialog").activeSelf);
+		Assert.Equal("Score : 18", Txt("clearScoreText"));
+		Assert.True(F<GameObject>("clearMedal3").activeSelf);
+		Assert.Equal(3, StageSelectManager.StarLoad(8));
+		Assert.Equal(50, ItemManager.Coin);
+		Assert.Equal("+50", Txt("coinText"));
+		Assert.Equal(8, StageSelectManager.Level);
+		Assert.Equal(4, LifeManager.Life);
+		Assert.Equal(18, BasketManager.HighScoreLoad(8));
+		Assert.Equal(18, LoginTimer.DailyBest);
+		Assert.False(F<GameObject>("gameOverDialog").activeSelf);
+	}
+
+	[Fact]
+	public void B4_MissingTheConditionsIsGameOverWithTheUnmetTextsRed()
+	{
+		StageSelectManager.Level = 5;
+		Play(6);
+		Goal();
+		for (int i = 0; i < 3; i++) Miss();
+		Seconds(2);
+		Assert.True(F<GameObject>("gameOverDialog").activeSelf);
+		Assert.False(F<GameObject>("clearDialog").activeSelf);
+		Assert.Equal(Color.red, F<Text>("cNumText").color);
+		Assert.Equal(0, StageSelectManager.StarLoad(6));
+		Assert.Equal(5, StageSelectManager.Level);
+		Assert.Equal(3, BasketManager.HighScoreLoad(6));
+	}
+
+	[Fact]
+	public void B5_ScoreModeRunsTheClockWithComboAndBallBonusAndPaysCoins()
+	{
+		Random.InitState(3);
+		BallChangeManager.SelectBall = 12;
+		Play(1, true);
+		Assert.True(F<GameObject>("itemUseDilaog").activeSelf);
+		BasketManager.ItemGold = true;
+		BasketManager.ItemDialogStop = false;
+		Seconds(4.2f);
+		var log = new List<string>();
+		for (int i = 0; i < 6; i++) { string type = Next.Type + " "; Goal(); log.Add(type + Txt("socreText")); }
+		// ×10 points, ×1.1 from the 3rd goal in a row, ×1.3 from the 6th
+		Assert.Equal("Thrice SCORE : 90,Normal SCORE : 120,Thrice SCORE : 219,Normal SCORE : 252,Twice SCORE : 318,Twice SCORE : 396",
+			string.Join(",", log));
+		Assert.Equal("0 1:0 1", Txt("gTimeText"));
+		Seconds(62);
+		Miss();
+		Assert.True(F<GameObject>("lastBallObject").activeSelf);
+		Seconds(1);
+		Goal();
+		Assert.False(F<GameObject>("scoreModeDialog").activeSelf);
+		Seconds(2);
+		Assert.True(F<GameObject>("scoreModeDialog").activeSelf);
+		// 456 points and 30 % for ball 12; 15 % of 592 in coins
+		Assert.Equal("592", Txt("scoreNumText"));
+		Assert.Equal("592 (+592)", Txt("scoreBestText"));
+		Assert.Equal("7 (87.5%)", Txt("scoreShootRateText"));
+		Assert.Equal("1 (12.5%)", Txt("scoreMissText"));
+		Assert.Equal("+88", Txt("coinScoreModeText"));
+		Assert.Equal(88, ItemManager.Coin);
+		Assert.Equal(592, BasketManager.ScoreModeBest);
+		Assert.Equal(6, BasketManager.ScoreModeCombo);
 	}
 }
