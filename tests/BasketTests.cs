@@ -14,12 +14,13 @@ public class BasketTests : SceneTest
 	T F<T>(string f) { return (T)Get(bm, f); }
 	string Txt(string f) { return F<Text>(f).text; }
 
+	public BasketTests() { BasketManager.ItemGold = BasketManager.ItemSilver = BasketManager.ItemTime = BasketManager.MovieShowFlg = false; }
+
 	// the scene: the manager with its lists filled, then its first frame
 	void Play(int stage, bool scoreMode = false)
 	{
 		BasketManager.StageNumber = stage;
 		BasketManager.ScoreMode = scoreMode;
-		BasketManager.ItemGold = BasketManager.ItemSilver = BasketManager.ItemTime = BasketManager.MovieShowFlg = false;
 		if (BallChangeManager.SelectBall == 0) BallChangeManager.SelectBall = 1;
 		if (LifeManager.Life == 0) LifeManager.Life = 5;
 		bm = Make<BasketManager>();
@@ -188,5 +189,85 @@ public class BasketTests : SceneTest
 		Assert.Equal(88, ItemManager.Coin);
 		Assert.Equal(592, BasketManager.ScoreModeBest);
 		Assert.Equal(6, BasketManager.ScoreModeCombo);
+	}
+
+	void Press(System.Action button) { button(); Seconds(0.5f); }
+
+	[Fact]
+	public void B6_PauseFreezesThePlayAndTheButtonsLeaveAfterTheFade()
+	{
+		Play(6);
+		Flick(100, 500);
+		bm.PauseButton();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(F<GameObject>("pauseDialog").activeSelf);
+		Vector3 at = Current.transform.position;
+		Frames(30);
+		Assert.Equal(at, Current.transform.position);
+		bm.PauseButton();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(F<GameObject>("pauseDialog").activeSelf);
+		Frames(2);
+		Assert.NotEqual(at, Current.transform.position);
+
+		LifeManager.Life = 0;
+		Press(bm.RetryButton);
+		Assert.True(F<GameObject>("noLifeDialog").activeSelf);
+		Assert.Equal("Main", Scene);
+		LifeManager.Life = 2;
+		Press(bm.RetryButton);
+		Assert.Equal("Game", Scene);
+		Assert.Equal(1, LifeManager.Life);
+
+		Play(6);
+		Press(bm.NextButton);
+		Assert.Equal(7, BasketManager.StageNumber);
+		Assert.Equal(0, LifeManager.Life);
+		Assert.Equal(3, Output.ToString().Split("Scene: Game").Length);
+		Play(7);
+		Press(bm.StageButton);
+		Assert.Equal("Stage", Scene);
+		Play(7);
+		Press(bm.TitleButton);
+		Assert.Equal("Title", Scene);
+		Play(1, true);
+		Press(bm.StageButton);
+		Assert.Equal("Title", Scene);
+		Assert.False(BasketManager.ScoreMode);
+	}
+
+	[Fact]
+	public void B7_AdsGiveLivesAndAContinueGivesTheNextPlayOneMore()
+	{
+		Play(6);
+		Make<UnityAdsStageButton>("UnityAdsStageButton");
+		LifeManager.Life = 0;
+		bm.LifeRecoverButton();
+		Assert.False(F<GameObject>("noLifeDialog").activeSelf);
+		Assert.Equal(0, LifeManager.Life);
+		bm.LifeRecoverButton();
+		Assert.Equal(1, LifeManager.Life);
+		Frames(1);
+		Assert.Equal(2, LifeManager.Life);
+
+		Play(6);
+		Make<UnityAdsNextButton>("UnityAdsNextButton");
+		Press(bm.UnityAdsYesButton);
+		Assert.Equal(2, LifeManager.Life);
+		Assert.Equal("Game", Scene);
+		Play(6);
+		Assert.Equal("3", Txt("gChainText"));
+		Press(bm.StageButton);
+		// with the rewarded ad used up the continue goes through Unity Ads and adds to the next play
+		foreach (var c in new[] { (6, "MISS+1", "gChainText", "4"), (8, "BALL+1", "gMovesText", "7"), (5, "TIME+3", "gTimeText", "00:33") })
+		{
+			Play(c.Item1);
+			Assert.Equal(c.Item2, Txt("movieText"));
+			bm.LifeRecoverButton();
+			Press(bm.UnityAdsYesButton);
+			Play(c.Item1);
+			Assert.Equal(c.Item4, Txt(c.Item3));
+			Press(bm.StageButton);
+		}
 	}
 }
