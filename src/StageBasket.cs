@@ -44,6 +44,7 @@ public class StageBasket : MonoBehaviour
 	/// ステージ表。先頭の "" は詰め物で、ステージ n は n*13-12 から n*13 まで。
 	/// 列: id, Count, Score, Chain, Excellent, Moves, Time, Miss, OneTime, Gravity, Parameter, Star2, Star3
 	/// 1〜4 はチュートリアル (1:回数 2:ポイント 3:連続 4:Excellent)。1投ごとに1ステップ進むので5球。
+	/// 9 は最初の1球がスペシャルボール (StageShoot 217)。
 	/// </summary>
 	public static string[] Resource = {
 		""
@@ -55,6 +56,7 @@ public class StageBasket : MonoBehaviour
 		,"6","4","0","0","0","8","0","3","0","0","10;13;17","8","14"
 		,"7","2","0","0","0","6","0","0","5","1","99;100;101","5","10"
 		,"8","0","6","0","0","6","0","0","0","2","20;21;22","7","12"
+		,"9","2","0","0","0","5","0","0","0","0","217;10","5","10"
 	};
 
 	/// <summary>

@@ -265,6 +265,7 @@ public class StageShoot : MonoBehaviour
   ,"214","0","300","5","10","0","0","0","0","0"
   ,"215","0","270","3.5","10","0","0","0","0","0"
   ,"216","0","270","5","10","0","0","0","0","0"
+  ,"217","0","45","3.5","22.5","1","0","0","0","0"
 };
 
 
@@ -274,7 +275,7 @@ public class StageShoot : MonoBehaviour
 	/// line, after Max is set but before any other field changes.
 	/// </summary>
 	public static void ParameterSet(int id){
-		// Integer division over the entries after the placeholder: (2161 - 1) / 10 = 216 stages. A
+		// Integer division over the entries after the placeholder: (2171 - 1) / 10 = 217 stages. A
 		// partial trailing row would be dropped from the count.
 		Max = (Resource.Length-1)/StageInt;
 		

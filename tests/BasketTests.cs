@@ -26,9 +26,14 @@ public class BasketTests : SceneTest
 		bm = Make<BasketManager>();
 		for (int i = 0; i < 10; i++) F<List<Sprite>>("plusSpriteList").Add(new Sprite { name = "digit" + i });
 		foreach (string list in new[] { "tutorialStage1List", "tutorialStage2List", "tutorialStage3List", "tutorialStage4List", "tutorialStage5List" })
-			for (int i = 0; i < 5; i++) F<List<GameObject>>(list).Add(new GameObject(list + i));
+			for (int i = 0; i < 5; i++) { F<List<GameObject>>(list).Add(new GameObject(list + i)); F<List<GameObject>>(list)[i].SetActive(false); }
 		for (int i = 0; i < 3; i++) F<List<GameObject>>("defenseList").Add(new GameObject("defense" + i));
 		F<GameObject>("nextButton").SetActive(true);
+		// the special-ball logo: an animated child of the special effect
+		GameObject logo = F<GameObject>("specialEffectLogoAnimation");
+		logo.transform.SetParent(F<GameObject>("specialEffect").transform);
+		logo.SetActive(true);
+		logo.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 		template = F<Ball>("ball");
 		for (int i = 0; i < 3; i++) ((List<Material>)Get(template, "materialList")).Add(new Material { name = "special silver gold".Split(' ')[i] });
 		for (int i = 0; i < 12; i++) ((List<Material>)Get(template, "userMaterialList")).Add(new Material { name = "user" + i });
@@ -66,15 +71,17 @@ public class BasketTests : SceneTest
 	[Fact]
 	public void B1_StartStageListsConditionsAndMakesTheFirstBallAtItsSpot()
 	{
-		Play(8);
-		Assert.Equal("クリア条件\n・6 ポイント獲得する\n\n\nゲームオーバー条件\n・MOVESが0になる\n・SpecialBallをはずす\n", Txt("conditionText"));
-		Assert.Equal("Stage 8", Txt("gStageNumberText"));
-		Assert.Equal("Stage 8", Txt("cStageNumberText"));
-		Assert.Equal("8", Txt("stageNumberText"));
-		Assert.Equal("6", Txt("gMovesText"));
+		Play(9);
+		Assert.Equal("クリア条件\n・2 回シュートを決める\n\n\nゲームオーバー条件\n・MOVESが0になる\n・SpecialBallをはずす\n", Txt("conditionText"));
+		Assert.Equal("Stage 9", Txt("gStageNumberText"));
+		Assert.Equal("Stage 9", Txt("cStageNumberText"));
+		Assert.Equal("9", Txt("stageNumberText"));
+		Assert.Equal("5", Txt("gMovesText"));
 		Assert.True(Next.gameObject.activeSelf);
 		Assert.True(Next.rigidBody.isKinematic);
-		Assert.Equal(-2.6f, F<GameObject>("player").transform.localPosition.z, 3);
+		Assert.Equal(Ball.BallType.Special, Next.Type);
+		Assert.Equal(-3.5f, F<GameObject>("player").transform.localPosition.z, 3);
+		Assert.Equal(45f, F<GameObject>("playerRotateCenter").transform.localEulerAngles.y, 3);
 		Assert.False(F<GameObject>("nextButton").activeSelf);
 	}
 
@@ -269,5 +276,43 @@ public class BasketTests : SceneTest
 			Assert.Equal(c.Item4, Txt(c.Item3));
 			Press(bm.StageButton);
 		}
+	}
+
+	[Fact]
+	public void B8_TutorialsWalkShotByShotAndAreRecordedDone()
+	{
+		Play(1);
+		var steps = F<List<GameObject>>("tutorialStage1List");
+		var shown = new List<string>();
+		for (int i = 0; i < 5; i++)
+		{
+			shown.Add(steps.FindIndex(g => g.activeSelf) + " " + Txt("cNumText"));
+			Miss();
+		}
+		// the 4th step points at the clear condition in red
+		Assert.Equal("0 0/1,1 0/1,2 0/1,3 0/<color=red>1</color>,4 0/1", string.Join(",", shown));
+		Assert.Equal(1, StageSelectManager.TutorialLoad(1));
+		Press(bm.RetryButton);
+		Play(1);
+		Assert.DoesNotContain(F<List<GameObject>>("tutorialStage1List"), g => g.activeSelf);
+
+		// the special ball's logo stops at the tutorial; a tap (after a second) ends it for good
+		Press(bm.RetryButton);
+		Play(9);
+		GameObject special = F<List<GameObject>>("tutorialStage5List")[0];
+		Seconds(0.5f);
+		Assert.False(special.activeSelf);
+		Seconds(0.1f);
+		Assert.True(special.activeSelf);
+		bm.InjectionButtonDown();
+		Assert.True(special.activeSelf);
+		Seconds(1);
+		bm.InjectionButtonDown();
+		Assert.False(special.activeSelf);
+		Assert.Equal(1, StageSelectManager.Special);
+		Press(bm.RetryButton);
+		Play(9);
+		Seconds(1);
+		Assert.False(F<List<GameObject>>("tutorialStage5List")[0].activeSelf);
 	}
 }
