@@ -29,6 +29,7 @@ public class BasketTests : SceneTest
 			for (int i = 0; i < 5; i++) { F<List<GameObject>>(list).Add(new GameObject(list + i)); F<List<GameObject>>(list)[i].SetActive(false); }
 		for (int i = 0; i < 3; i++) F<List<GameObject>>("defenseList").Add(new GameObject("defense" + i));
 		F<GameObject>("nextButton").SetActive(true);
+		F<GameObject>("sportsHall").SetActive(true);
 		// the special-ball logo: an animated child of the special effect
 		GameObject logo = F<GameObject>("specialEffectLogoAnimation");
 		logo.transform.SetParent(F<GameObject>("specialEffect").transform);
@@ -314,5 +315,51 @@ public class BasketTests : SceneTest
 		Play(9);
 		Seconds(1);
 		Assert.False(F<List<GameObject>>("tutorialStage5List")[0].activeSelf);
+	}
+
+	[Fact]
+	public void B9_CameraSupportAndGravityButtonsChangeWhatTheyName()
+	{
+		Play(6);
+		Transform cam = F<Camera>("mainCamera").transform, parent = F<GameObject>("cameraParent").transform;
+		Vector3 at = cam.localPosition;
+		bm.CameraMoveUpDown(300);
+		bm.CameraMoveFrontBack(-600);
+		Assert.Equal(at + new Vector3(0, 1, -2), cam.localPosition);
+		bm.CameraXRotateButton(-20);
+		Assert.Equal(20f, cam.localEulerAngles.x, 3);
+		bm.CameraYRotateButton(30);
+		Assert.Equal(30f, parent.localEulerAngles.y, 3);
+		bm.ButtonRotateCenter(15);
+		Assert.Equal(60f, F<GameObject>("playerRotateCenter").transform.localEulerAngles.y, 3);
+		bm.ButtonMoveFrontBack(300);
+		Assert.Equal(-3f, F<GameObject>("player").transform.localPosition.z, 3);
+		GameObject side = F<Camera>("sideCamera").gameObject;
+		side.SetActive(false);
+		bm.SideCameraButton();
+		Assert.False(cam.gameObject.activeSelf);
+		Assert.True(side.activeSelf);
+
+		Frames(1);
+		Assert.Equal("ブレ率 0.75", Txt("DebugSupportLeftRight"));
+		bm.SupportButton(0.1f);
+		Frames(1);
+		Assert.Equal("ブレ率 0.85", Txt("DebugSupportLeftRight"));
+		bm.SupportButton(-2f);
+		Frames(1);
+		Assert.Equal("ブレ率 0", Txt("DebugSupportLeftRight"));
+		bm.SupportResetButton();
+		Frames(1);
+		Assert.Equal("ブレ率 1", Txt("DebugSupportLeftRight"));
+
+		Assert.Equal(-14.7f, Physics.gravity.y, 3);
+		bm.GravityChangeLight();
+		Assert.Equal(-4.9f, Physics.gravity.y, 3);
+		Assert.False(F<GameObject>("sportsHall").activeSelf);
+		bm.GravityChangeLight();
+		Assert.Equal(-14.7f, Physics.gravity.y, 3);
+		Assert.True(F<GameObject>("sportsHall").activeSelf);
+		bm.GravityChangeHeavy();
+		Assert.Equal(-44.1f, Physics.gravity.y, 3);
 	}
 }
