@@ -362,4 +362,85 @@ public class BasketTests : SceneTest
 		bm.GravityChangeHeavy();
 		Assert.Equal(-44.1f, Physics.gravity.y, 3);
 	}
+
+	[Fact]
+	public void Rules_AGoalCountsOnlyFromAboveAndBeforeTheFloorAndARingGraceKeepsExcellent()
+	{
+		Play(6);
+		Flick(100, 500);
+		Pass("Goal");
+		Assert.Equal("0/4", Txt("cNumText"));
+		Hit("Floor");
+		Pass("Check");
+		Pass("Goal");
+		Seconds(0.6f);
+		Assert.Equal("0/4", Txt("cNumText"));
+		Assert.Equal("2", Txt("gChainText"));
+		Flick(100, 500);
+		Hit("Ring");
+		Pass("Check");
+		Pass("Goal");
+		Seconds(0.6f);
+		Assert.Equal("SCORE : 3", Txt("socreText"));
+		Flick(100, 500);
+		Hit("Board");
+		Hit("Ring");
+		Frames(4);
+		Pass("Check");
+		Pass("Goal");
+		Assert.Equal("SCORE : 4", Txt("socreText"));
+	}
+
+	[Fact]
+	public void Rules_MedalsNeedMoreThanStar2AndStar3()
+	{
+		foreach (int star3 in new[] { 0, 1 })
+		{
+			// 7 points (= Star2) keep one medal, 12 (= Star3) two
+			Play(8);
+			Goal(); Goal();
+			if (star3 == 0) { Goal("Board"); Miss(); Miss(); Miss(); }
+			else { Goal(); Goal(); Miss(); Miss(); }
+			Seconds(2);
+			Assert.True(F<GameObject>("clearDialog").activeSelf);
+			Assert.Equal(star3 + 1, StageSelectManager.StarLoad(8));
+			Assert.Equal(star3 == 1, F<GameObject>("clearMedal2").activeSelf);
+			Assert.False(F<GameObject>("clearMedal3").activeSelf);
+			Press(bm.RetryButton);
+		}
+	}
+
+	[Fact]
+	public void Rules_TheClockStartsAtTheFirstShotAndReadsMinutesAndSeconds()
+	{
+		Play(5);
+		Seconds(2);
+		Assert.Equal("00:30", Txt("gTimeText"));
+		var seen = new List<string>();
+		Flick(100, 500);
+		Hit("Floor");
+		for (int i = 0; i < 32; i++) { Seconds(1); seen.Add(Txt("gTimeText")); }
+		// a "1" is spaced for the font; the time-out with 0 of 3 goals is game over
+		Assert.Equal(new[] { "00:2 1", "00:20", "00: 19", "00: 1 1", "00: 10", "00:09", "00:0 1", "00:00" },
+			new[] { seen[8], seen[9], seen[10], seen[18], seen[19], seen[20], seen[28], seen[31] });
+		Assert.Equal(Color.red, F<Text>("gTimeText").color);
+		Assert.True(F<GameObject>("gameOverDialog").activeSelf);
+	}
+
+	[Fact]
+	public void Rules_StageRowsParseIntoEveryField()
+	{
+		var got = new List<string>();
+		for (int n = 1; n <= StageBasket.StageMax; n++)
+		{
+			StageBasket.StageSet(n);
+			got.Add(string.Join(" ", StageBasket.Count, StageBasket.Score, StageBasket.Chain, StageBasket.Excellent, StageBasket.Moves, StageBasket.Time,
+				StageBasket.Miss, StageBasket.OneTime, StageBasket.Gravity, StageBasket.Parameter, StageBasket.Star2, StageBasket.Star3));
+		}
+		StageBasket.ScoreModeStageSet(3);
+		got.Add(StageBasket.Time + " " + StageBasket.Parameter);
+		Assert.Equal("1 0 0 0 5 0 0 0 0 1 4 8,0 4 0 0 5 0 0 0 0 1;2 6 9,0 0 2 0 5 0 0 0 0 1;3 5 9,0 0 0 1 5 0 0 0 0 1;4 5 9,"
+			+ "3 0 0 0 0 30 0 0 0 6;7;8 8 15,4 0 0 0 8 0 3 0 0 10;13;17 8 14,2 0 0 0 6 0 0 5 1 99;100;101 5 10,"
+			+ "0 6 0 0 6 0 0 0 2 20;21;22 7 12,2 0 0 0 5 0 0 0 0 217;10 5 10,60 3;17;19;31", string.Join(",", got));
+	}
 }
