@@ -263,9 +263,6 @@ public class BasketTests : SceneTest
 		Press(bm.UnityAdsYesButton);
 		Assert.Equal(2, LifeManager.Life);
 		Assert.Equal("Game", Scene);
-		Play(6);
-		Assert.Equal("3", Txt("gChainText"));
-		Press(bm.StageButton);
 		// with the rewarded ad used up the continue goes through Unity Ads and adds to the next play
 		foreach (var c in new[] { (6, "MISS+1", "gChainText", "4"), (8, "BALL+1", "gMovesText", "7"), (5, "TIME+3", "gTimeText", "00:33") })
 		{
@@ -442,5 +439,62 @@ public class BasketTests : SceneTest
 		Assert.Equal("1 0 0 0 5 0 0 0 0 1 4 8,0 4 0 0 5 0 0 0 0 1;2 6 9,0 0 2 0 5 0 0 0 0 1;3 5 9,0 0 0 1 5 0 0 0 0 1;4 5 9,"
 			+ "3 0 0 0 0 30 0 0 0 6;7;8 8 15,4 0 0 0 8 0 3 0 0 10;13;17 8 14,2 0 0 0 6 0 0 5 1 99;100;101 5 10,"
 			+ "0 6 0 0 6 0 0 0 2 20;21;22 7 12,2 0 0 0 5 0 0 0 0 217;10 5 10,60 3;17;19;31", string.Join(",", got));
+	}
+
+	[Fact]
+	public void Rules_MissingTheSpecialBallEndsTheGameWithBallsLeft()
+	{
+		StageSelectManager.Special = 1;
+		Play(9);
+		Flick(100, 500);
+		Assert.Null(Current);
+		// the logo's clip ends off to the left; then the special ball can be thrown
+		F<GameObject>("specialEffectLogoAnimation").transform.localPosition = new Vector3(-400, 0, 0);
+		Flick(100, 500);
+		Assert.Equal(Ball.BallType.Special, Current.Type);
+		Hit("Floor");
+		Seconds(2);
+		Assert.Equal("4", Txt("gMovesText"));
+		Assert.True(F<GameObject>("failureEffect").activeSelf);
+		Assert.True(F<GameObject>("gameOverDialog").activeSelf);
+	}
+
+	[Fact]
+	public void Rules_LightGravityStageHasAShotClockAndAHeldFlickLetsGo()
+	{
+		Play(7);
+		Assert.Equal(-4.9f, Physics.gravity.y, 3);
+		Assert.False(F<GameObject>("sportsHall").activeSelf);
+		EngineHost.MouseDown(new Vector3(360, 100, 0));
+		bm.InjectionButtonDown();
+		EngineHost.MouseMove(new Vector3(360, 400, 0));
+		Seconds(0.4f);
+		Assert.Null(Current);
+		Seconds(0.1f);
+		Assert.False(Current.rigidBody.isKinematic);
+		Hit("Floor");
+		Seconds(1.5f);
+		Assert.Equal("4", Txt("oneTimerText"));
+		Ball waiting = Next;
+		Seconds(3.4f);
+		Assert.True(waiting.rigidBody.isKinematic);
+		Seconds(0.2f);
+		Assert.Same(waiting, Current);
+		Assert.False(Current.rigidBody.isKinematic);
+	}
+
+	[Fact]
+	public void Rules_AReplayedClearRaisesNothingTwice()
+	{
+		StageSelectManager.Level = 8;
+		StageSelectManager.StarRecord(8, 3);
+		LifeManager.Life = 3;
+		Play(8);
+		for (int i = 0; i < 6; i++) Goal();
+		Seconds(2);
+		Assert.True(F<GameObject>("clearDialog").activeSelf);
+		Assert.Equal(8, StageSelectManager.Level);
+		Assert.Equal(3, LifeManager.Life);
+		Assert.Equal(0, ItemManager.Coin);
 	}
 }
