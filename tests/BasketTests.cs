@@ -8,7 +8,6 @@ using Xunit;
 public class BasketTests : SceneTest
 {
 	BasketManager bm;
-	Ball template;
 
 	static object Get(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
 	T F<T>(string f) { return (T)Get(bm, f); }
@@ -35,14 +34,13 @@ public class BasketTests : SceneTest
 		logo.transform.SetParent(F<GameObject>("specialEffect").transform);
 		logo.SetActive(true);
 		logo.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
-		template = F<Ball>("ball");
+		Ball template = F<Ball>("ball");
 		for (int i = 0; i < 3; i++) ((List<Material>)Get(template, "materialList")).Add(new Material { name = "special silver gold".Split(' ')[i] });
 		for (int i = 0; i < 12; i++) ((List<Material>)Get(template, "userMaterialList")).Add(new Material { name = "user" + i });
 		Frames(1);
 	}
 
 	Ball Next { get { return F<Ball>("nextBall"); } }
-
 	Ball Current { get { return F<Ball>("currentBall"); } }
 
 	// a flick from y0 up to y1 on the shoot button, one frame of drag between
@@ -122,6 +120,7 @@ public class BasketTests : SceneTest
 		Assert.Equal("4", Txt("gMovesText"));
 		Goal();
 		Assert.Equal("SCORE : 9", Txt("socreText"));
+		Assert.False(F<GameObject>("comboParent").activeSelf);
 	}
 
 	[Fact]
