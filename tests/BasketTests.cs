@@ -222,7 +222,10 @@ public class BasketTests : SceneTest
 		Assert.True(F<GameObject>("noLifeDialog").activeSelf);
 		Assert.Equal("Main", Scene);
 		LifeManager.Life = 2;
-		Press(bm.RetryButton);
+		bm.RetryButton();
+		Seconds(0.2f);
+		Assert.Equal("Main", Scene);
+		Seconds(0.2f);
 		Assert.Equal("Game", Scene);
 		Assert.Equal(1, LifeManager.Life);
 
