@@ -499,4 +499,25 @@ public class BasketTests : SceneTest
 		Assert.Equal(3, LifeManager.Life);
 		Assert.Equal(0, ItemManager.Coin);
 	}
+
+	[Fact]
+	public void Rules_ScoreModeTimeItemAndAScoreUnderTheBest()
+	{
+		BasketManager.ScoreModeBest = 1000;
+		Play(1, true);
+		BasketManager.ItemTime = true;
+		BasketManager.ItemDialogStop = false;
+		F<GameObject>("moneyDialog").SetActive(true);
+		Seconds(4.2f);
+		Assert.Equal("0 1:09", Txt("gTimeText"));
+		Seconds(68);
+		Miss();
+		Seconds(1);
+		Goal("Board");
+		Seconds(2);
+		Assert.Equal("1000 (-990)", Txt("scoreBestText"));
+		Assert.False(F<GameObject>("newRecord").activeSelf);
+		Assert.False(F<GameObject>("moneyDialog").activeSelf);
+		Assert.Equal(1000, BasketManager.ScoreModeBest);
+	}
 }
