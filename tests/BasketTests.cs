@@ -377,6 +377,7 @@ public class BasketTests : SceneTest
 		Assert.Equal("2", Txt("gChainText"));
 		Flick(100, 500);
 		Hit("Ring");
+		Frames(1);
 		Pass("Check");
 		Pass("Goal");
 		Seconds(0.6f);
