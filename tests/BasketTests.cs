@@ -124,11 +124,12 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B4_ClearGivesMedalsStarsCoinsLevelAndLifeAndGameOverMarksUnmetConditions()
+	public void B4_ClearGivesMedalsStarsCoinsForNewMedalsLevelLifeAndBests()
 	{
 		StageSelectManager.Level = 7;
 		StageSelectManager.StarRecord(8, 1);
 		LifeManager.Life = 3;
+		// 18 points > Star3: medals 2 and 3 are new
 		Play(8);
 		for (int i = 0; i < 6; i++) Goal();
 		Frames(2);
@@ -170,12 +171,13 @@ public class BasketTests : SceneTest
 		BallChangeManager.SelectBall = 12;
 		Play(1, true);
 		Assert.True(F<GameObject>("itemUseDilaog").activeSelf);
+		// the item dialog closes with the gold item: silver and gold balls come, drawn from the seed
 		BasketManager.ItemGold = true;
 		BasketManager.ItemDialogStop = false;
 		Seconds(4.2f);
 		var log = new List<string>();
 		for (int i = 0; i < 6; i++) { string type = Next.Type + " "; Goal(); log.Add(type + Txt("socreText")); }
-		// ×10 points, ×1.1 from the 3rd goal in a row, ×1.3 from the 6th
+		// Excellent 3/6/9 by ball ×10, ×1.1 from the 3rd goal in a row, ×1.3 from the 6th
 		Assert.Equal("Thrice SCORE : 90,Normal SCORE : 120,Thrice SCORE : 219,Normal SCORE : 252,Twice SCORE : 318,Twice SCORE : 396",
 			string.Join(",", log));
 		Assert.Equal("0 1:0 1", Txt("gTimeText"));
