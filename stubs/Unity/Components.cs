@@ -121,8 +121,13 @@ namespace UnityEngine
 	}
 	public class LineRenderer : Renderer
 	{
-		public readonly Vector3[] positions = new Vector3[2];
-		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		// a growing store: the scene's renderers hold as many positions as their code sets
+		public readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
+		public void SetPosition(int index, Vector3 position)
+		{
+			while (positions.Count <= index) positions.Add(Vector3.zero);
+			positions[index] = position;
+		}
 	}
 
 	public class ParticleSystem : Component
