@@ -923,6 +923,7 @@ public class CircleManager : MonoBehaviour
         // レベルの更新
         if (StageSelectManager.Level == (StageNumber - 1))
         {
+            StageSelectManager.Level++;
             PlayerPrefs.Save();
         }
 

@@ -1,0 +1,118 @@
+// D1-D4: circle mode played from start to result, and the rules they rest on.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CircleTests : SceneTest
+{
+	CircleManager manager;
+	PlayerBall player;
+
+	T Slot<T>(string field) { return (T)typeof(CircleManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager); }
+	List<Target> Targets { get { return Slot<List<Target>>("targetList"); } }
+	string Moves { get { return Slot<Text>("movesText").text; } }
+
+	// the scene: templates of circle (dummy 150 below its center), target and player, the sprite lists
+	void Play(int stage)
+	{
+		CircleManager.StageNumber = stage;
+		PlayGamesPlatform.Activate();
+		LifeManager.Life = 5;
+		manager = Make<CircleManager>();
+		var circle = Slot<Circle>("circle");
+		circle.targetDummy.transform.SetParent(circle.targetDummyParent.transform, false);
+		circle.targetDummy.transform.localPosition = new Vector3(0, -150, 0);
+		player = Slot<PlayerBall>("player");
+		player.gameObject.SetActive(true);
+		player.gameObject.AddComponent<Image>();
+		player.gameObject.AddComponent<SphereCollider>();
+		player.transform.localPosition = new Vector3(0, -220, 0);
+		Slot<Target>("target").gameObject.AddComponent<Image>();
+		Slot<GameObject>("targetParent").SetActive(true);
+		Slot<Text>("movesText").gameObject.AddComponent<Animator>();
+		Slot<Text>("tutorialText1").gameObject.SetActive(false);
+		Slot<Text>("tutorialText2").gameObject.SetActive(false);
+		Slot<Text>("clearText").gameObject.SetActive(false);
+		for (int i = 1; i <= 5; i++)
+		{
+			Slot<List<Sprite>>("spriteList").Add(new Sprite { name = "ball" + i });
+			Slot<List<Sprite>>("deleteSpriteList").Add(new Sprite { name = "ray" + i });
+		}
+		Frames(1);
+	}
+
+	// one shot: the ball flies up; when it reaches the height of `hit`, physics reports the contact
+	void Shoot(Target hit = null)
+	{
+		manager.BallStart();
+		for (int i = 0; i < 200 && player.transform.localPosition.y != -220 || i == 0; i++)
+		{
+			Frames(1);
+			if (hit != null && hit.transform.position.y <= player.transform.position.y)
+			{
+				hit.gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+				hit = null;
+			}
+		}
+	}
+
+	static float Turn(float from, float to) { return ((to - from) % 360 + 540) % 360 - 180; }
+
+	Target Own() { return Targets.First(t => t != null && t.color == player.color); }
+
+	[Fact]
+	public void D1_StartBuildsTheStageCirclesTargetsAndTexts()
+	{
+		Play(5);
+		Frames(1);
+		Assert.Equal("Stage 5", Slot<Text>("stageNumberText").text);
+		Assert.Equal("3", Moves);
+		// rows 6 and 7 of StageCircle, and nest 1 inside row 6's second target
+		Assert.Equal(new[] { 1, 6, 3, 4, 3, 2, 5, 7, 1, 7, 2 }, Targets.Select(t => (int)t.color));
+		Assert.Equal(new[] { .5f, 1, .4f, .4f, .4f, .5f, .5f, .4f, .4f, .4f, .4f }, Targets.Select(t => t.transform.localScale.x));
+		var circles = Targets.GroupBy(t => t.dummyObject.transform.parent.parent).ToList();
+		Assert.Equal(new[] { 4, 3, 4 }, circles.Select(c => c.Count()));
+		Assert.Equal(new Vector3(0, 60, 0), circles[0].Key.position);
+		Assert.Equal(circles[1].Key.position, Targets[1].transform.position);
+		Assert.Equal(new Vector3(0, -160, 0), circles[2].Key.position);
+		foreach (var c in circles)
+		{
+			var a = c.Select(t => Mathf.Atan2(t.transform.position.y - c.Key.position.y, t.transform.position.x - c.Key.position.x) * Mathf.Rad2Deg).ToList();
+			for (int i = 1; i < a.Count; i++) Assert.Equal(-360f / a.Count, Turn(a[i - 1], a[i]), 1.5f);
+		}
+		Assert.Contains(Targets, t => t.color == player.color && t.color < Target.TargetType.Nest);
+		Assert.Equal("ball" + (int)player.color, player.GetComponent<Image>().sprite.name);
+		Assert.False(Slot<Text>("tutorialText1").gameObject.activeSelf || Slot<Text>("tutorialText2").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void D2_OwnColorDestroysTargetsUntilTheStageIsCleared()
+	{
+		StageSelectManager.Level = 3;
+		Play(4);
+		Assert.Equal("4", Moves);
+		Shoot(Targets.First(t => t.color != player.color));
+		Assert.Equal(4, LifeManager.Life);
+		Assert.Equal(8, Targets.Count(t => t != null));
+		Assert.Equal("3", Moves);
+		for (int shot = 0; shot < 4; shot++)
+		{
+			Shoot(Own());
+			Assert.Equal(6 - 2 * shot, Targets.Count(t => t != null));
+			Assert.Equal(-220, player.transform.localPosition.y);
+		}
+		Assert.Equal(4, LifeManager.Life);
+		Assert.Equal("3", Moves);
+		Assert.True(ResultManager.Clear);
+		Assert.Equal(2, ResultManager.Star);
+		Assert.Equal(2, StageSelectManager.StarLoad(4));
+		Assert.Equal(4, StageSelectManager.Level);
+		Assert.True(Slot<Text>("clearText").gameObject.activeSelf);
+		Assert.Equal(2, ((PlayGamesPlatform)Social.Active).ReportedScores.Single().Value);
+		Assert.EndsWith("insertCommonHistory", Cross.JsonManager.Instance.GetComponent<Cross.JsonOperation>().Url);
+	}
+}
