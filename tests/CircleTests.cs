@@ -62,6 +62,19 @@ public class CircleTests : SceneTest
 
 	static float Turn(float from, float to) { return ((to - from) % 360 + 540) % 360 - 180; }
 
+	// a turn per frame as "degrees*frames" runs
+	static IEnumerable<string> Runs(List<float> turns)
+	{
+		var runs = new List<KeyValuePair<string, int>>();
+		foreach (float t in turns)
+		{
+			string v = t.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+			if (runs.Count > 0 && runs[runs.Count - 1].Key == v) runs[runs.Count - 1] = new KeyValuePair<string, int>(v, runs[runs.Count - 1].Value + 1);
+			else runs.Add(new KeyValuePair<string, int>(v, 1));
+		}
+		return runs.Select(r => r.Key + "*" + r.Value);
+	}
+
 	Target Own() { return Targets.First(t => t != null && t.color == player.color); }
 
 	[Fact]
@@ -114,5 +127,52 @@ public class CircleTests : SceneTest
 		Assert.True(Slot<Text>("clearText").gameObject.activeSelf);
 		Assert.Equal(2, ((PlayGamesPlatform)Social.Active).ReportedScores.Single().Value);
 		Assert.EndsWith("insertCommonHistory", Cross.JsonManager.Instance.GetComponent<Cross.JsonOperation>().Url);
+	}
+
+	[Fact]
+	public void D3_OutOfMovesOffersOneContinueThenTheGameIsOver()
+	{
+		Play(1);
+		var dialog = Slot<GameObject>("continueParent");
+		for (int shot = 0; shot < 5; shot++) Shoot();
+		Assert.Equal("0", Moves);
+		Assert.True(dialog.activeSelf);
+		manager.YesButton();
+		Assert.False(dialog.activeSelf);
+		Assert.Equal("1", Moves);
+		Shoot();
+		Assert.False(dialog.activeSelf);
+		Assert.False(ResultManager.Clear);
+		Assert.Equal(0, ResultManager.Star);
+		Assert.Equal(1, ResultManager.StageNumber);
+		Assert.Equal("Main", Scene);
+		Seconds(0.4f);
+		Assert.Equal("Result", Scene);
+		Assert.Equal(4, LifeManager.Life);
+	}
+
+	[Fact]
+	public void D4_CirclesTurnByPatternAndTheBaseChildKeepsItsRotation()
+	{
+		// speed 1, direction, pattern: Normal, Normal reversed, Stop90, Slowly45, Accel180
+		var set = new[] { new[] { 0, 1 }, new[] { 1, 1 }, new[] { 0, 3 }, new[] { 0, 6 }, new[] { 0, 9 } };
+		var circles = set.Select(p => { var c = Make<Circle>(); c.Initialize(1, p[0], p[1], false, 0, 0); return c; }).ToList();
+		var child = new GameObject("base").AddComponent<CircleBaseChild>();
+		child.transform.SetParent(circles[0].transform, false);
+		child.transform.localEulerAngles = new Vector3(0, 0, 30);
+		var d = circles.Select(c => new List<float>()).ToList();
+		for (int f = 0; f < 330; f++)
+		{
+			var z = circles.Select(c => c.transform.eulerAngles.z).ToList();
+			Frames(1);
+			for (int i = 0; i < z.Count; i++) d[i].Add(Turn(z[i], circles[i].transform.eulerAngles.z));
+		}
+		Assert.Equal(new[] { "0.83*330" }, Runs(d[0]));
+		Assert.Equal(new[] { "-0.83*330" }, Runs(d[1]));
+		Assert.Equal(new[] { "1*91", "0*29", "1*90", "0*29" }, Runs(d[2]).Take(4));
+		Assert.Equal(new[] { "1*46", "0.67*68", "1*45", "0.67*68" }, Runs(d[3]).Take(4));
+		Assert.Equal(new[] { "0.83*217", "1.67*108" }, Runs(d[4]).Take(2));
+		Assert.Equal(275, circles[0].transform.eulerAngles.z, 0.1f);
+		Assert.Equal(30, child.transform.eulerAngles.z, 0.01f);
 	}
 }
