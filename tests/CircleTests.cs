@@ -20,6 +20,8 @@ public class CircleTests : SceneTest
 	void Play(int stage)
 	{
 		CircleManager.StageNumber = stage;
+		ResultManager.Clear = false;
+		ResultManager.Star = ResultManager.StageNumber = -1;
 		PlayGamesPlatform.Activate();
 		LifeManager.Life = 5;
 		manager = Make<CircleManager>();
@@ -174,5 +176,78 @@ public class CircleTests : SceneTest
 		Assert.Equal(new[] { "0.83*217", "1.67*108" }, Runs(d[4]).Take(2));
 		Assert.Equal(275, circles[0].transform.eulerAngles.z, 0.1f);
 		Assert.Equal(30, child.transform.eulerAngles.z, 0.01f);
+	}
+
+	[Fact]
+	public void EachStageTakesTheRowsAfterThoseOfTheStagesBefore()
+	{
+		var colors = new[] { "", "1111", "121212", "1233210", "12341234" };
+		var moves = new[] { "", "5", "5", "4", "4" };
+		for (int stage = 1; stage <= 4; stage++)
+		{
+			EngineHost.Reset();
+			Play(stage);
+			Assert.Equal(colors[stage], string.Concat(Targets.Select(t => (int)t.color)));
+			Assert.Equal(moves[stage], Moves);
+			Assert.Equal(stage == 1, Slot<Text>("tutorialText1").gameObject.activeSelf);
+			Assert.Equal(stage == 2, Slot<Text>("tutorialText2").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void StarsFollowTheMovesLeftAndOnlyABetterRecordIsKept()
+	{
+		// stage 4: 4 moves; misses before the 4 clearing shots
+		foreach (var run in new[] { new[] { 0, 3, 3 }, new[] { 2, 2, 2 }, new[] { 3, 1, 2 } })
+		{
+			EngineHost.Reset();
+			StageSelectManager.StarRecord(4, 2);
+			StageSelectManager.Level = 5;
+			Play(4);
+			for (int miss = 0; miss < run[0]; miss++) Shoot();
+			while (!ResultManager.Clear) Shoot(Own());
+			Assert.Equal(run[1], ResultManager.Star);
+			Assert.Equal(run[2], StageSelectManager.StarLoad(4));
+			Assert.Equal(5, StageSelectManager.Level);
+		}
+	}
+
+	[Fact]
+	public void NestTargetsMustBeClearedAndBombsNeedNot()
+	{
+		Play(5);
+		for (int shot = 1; shot <= 8; shot++)
+		{
+			Assert.False(ResultManager.Clear);
+			Shoot(Own());
+		}
+		Assert.True(ResultManager.Clear);
+		Assert.Equal(3, ResultManager.Star);
+		Assert.Equal(new[] { Target.TargetType.Nest, Target.TargetType.Bomb, Target.TargetType.Bomb }, Targets.Where(t => t != null).Select(t => t.color));
+	}
+
+	[Fact]
+	public void BackKeyLeavesAtOnceOnlyBeforeTheFirstShotAndNoEndsTheGame()
+	{
+		Play(1);
+		EngineHost.KeyDown(KeyCode.Escape);
+		Seconds(0.4f);
+		Assert.Equal("Stage", Scene);
+		Assert.Equal(5, LifeManager.Life);
+
+		EngineHost.Reset();
+		Play(1);
+		var back = Slot<GameObject>("stageBackDialog");
+		Shoot();
+		EngineHost.KeyDown(KeyCode.Escape);
+		Seconds(0.4f);
+		Assert.True(back.activeSelf);
+		Assert.Equal("Main", Scene);
+		for (int shot = 0; shot < 4; shot++) Shoot();
+		manager.NoButton();
+		Assert.False(Slot<GameObject>("continueParent").activeSelf);
+		Assert.Equal(0, ResultManager.Star);
+		Seconds(0.4f);
+		Assert.Equal("Result", Scene);
 	}
 }
