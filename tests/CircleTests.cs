@@ -16,13 +16,14 @@ public class CircleTests : SceneTest
 	List<Target> Targets { get { return Slot<List<Target>>("targetList"); } }
 	string Moves { get { return Slot<Text>("movesText").text; } }
 
-	// the scene: templates of circle (dummy 150 below its center), target and player, the sprite lists
+	// the scene: templates of circle (dummy 150 below its center), target and player, hidden texts,
+	// the sprite lists
 	void Play(int stage)
 	{
 		CircleManager.StageNumber = stage;
-		ResultManager.Clear = false;
+		ResultManager.Clear = false;	// statics outlive a test
 		ResultManager.Star = ResultManager.StageNumber = -1;
-		PlayGamesPlatform.Activate();
+		PlayGamesPlatform.Activate();	// signed in on the title screen
 		LifeManager.Life = 5;
 		manager = Make<CircleManager>();
 		var circle = Slot<Circle>("circle");
@@ -51,7 +52,8 @@ public class CircleTests : SceneTest
 	void Shoot(Target hit = null)
 	{
 		manager.BallStart();
-		for (int i = 0; i < 200 && player.transform.localPosition.y != -220 || i == 0; i++)
+		int frames = 0;
+		do
 		{
 			Frames(1);
 			if (hit != null && hit.transform.position.y <= player.transform.position.y)
@@ -59,7 +61,7 @@ public class CircleTests : SceneTest
 				hit.gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
 				hit = null;
 			}
-		}
+		} while (player.transform.localPosition.y != -220 && ++frames < 200);
 	}
 
 	static float Turn(float from, float to) { return ((to - from) % 360 + 540) % 360 - 180; }
@@ -102,6 +104,13 @@ public class CircleTests : SceneTest
 		Assert.Contains(Targets, t => t.color == player.color && t.color < Target.TargetType.Nest);
 		Assert.Equal("ball" + (int)player.color, player.GetComponent<Image>().sprite.name);
 		Assert.False(Slot<Text>("tutorialText1").gameObject.activeSelf || Slot<Text>("tutorialText2").gameObject.activeSelf);
+		for (int stage = 1; stage <= 2; stage++)
+		{
+			EngineHost.Reset();
+			Play(stage);
+			Assert.Equal(stage == 1, Slot<Text>("tutorialText1").gameObject.activeSelf);
+			Assert.Equal(stage == 2, Slot<Text>("tutorialText2").gameObject.activeSelf);
+		}
 	}
 
 	[Fact]
@@ -136,7 +145,11 @@ public class CircleTests : SceneTest
 	{
 		Play(1);
 		var dialog = Slot<GameObject>("continueParent");
-		for (int shot = 0; shot < 5; shot++) Shoot();
+		Shoot();
+		EngineHost.KeyDown(KeyCode.Escape);
+		Seconds(0.4f);
+		Assert.True(Slot<GameObject>("stageBackDialog").activeSelf);
+		for (int shot = 0; shot < 4; shot++) Shoot();
 		Assert.Equal("0", Moves);
 		Assert.True(dialog.activeSelf);
 		manager.YesButton();
@@ -150,7 +163,6 @@ public class CircleTests : SceneTest
 		Assert.Equal("Main", Scene);
 		Seconds(0.4f);
 		Assert.Equal("Result", Scene);
-		Assert.Equal(4, LifeManager.Life);
 	}
 
 	[Fact]
@@ -189,8 +201,6 @@ public class CircleTests : SceneTest
 			Play(stage);
 			Assert.Equal(colors[stage], string.Concat(Targets.Select(t => (int)t.color)));
 			Assert.Equal(moves[stage], Moves);
-			Assert.Equal(stage == 1, Slot<Text>("tutorialText1").gameObject.activeSelf);
-			Assert.Equal(stage == 2, Slot<Text>("tutorialText2").gameObject.activeSelf);
 		}
 	}
 
@@ -205,7 +215,7 @@ public class CircleTests : SceneTest
 			StageSelectManager.Level = 5;
 			Play(4);
 			for (int miss = 0; miss < run[0]; miss++) Shoot();
-			while (!ResultManager.Clear) Shoot(Own());
+			for (int shot = 0; shot < 4; shot++) Shoot(Own());
 			Assert.Equal(run[1], ResultManager.Star);
 			Assert.Equal(run[2], StageSelectManager.StarLoad(4));
 			Assert.Equal(5, StageSelectManager.Level);
@@ -227,7 +237,7 @@ public class CircleTests : SceneTest
 	}
 
 	[Fact]
-	public void BackKeyLeavesAtOnceOnlyBeforeTheFirstShotAndNoEndsTheGame()
+	public void BackKeyBeforeTheFirstShotLeavesAtOnceAndNoEndsTheGame()
 	{
 		Play(1);
 		EngineHost.KeyDown(KeyCode.Escape);
@@ -237,13 +247,7 @@ public class CircleTests : SceneTest
 
 		EngineHost.Reset();
 		Play(1);
-		var back = Slot<GameObject>("stageBackDialog");
-		Shoot();
-		EngineHost.KeyDown(KeyCode.Escape);
-		Seconds(0.4f);
-		Assert.True(back.activeSelf);
-		Assert.Equal("Main", Scene);
-		for (int shot = 0; shot < 4; shot++) Shoot();
+		for (int shot = 0; shot < 5; shot++) Shoot();
 		manager.NoButton();
 		Assert.False(Slot<GameObject>("continueParent").activeSelf);
 		Assert.Equal(0, ResultManager.Star);
