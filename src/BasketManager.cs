@@ -3003,22 +3003,16 @@ public class BasketManager : MonoBehaviour
 		if(StageSelectManager.StarLoad(StageNumber) == 0)
 		{
 			ItemManager.Coin += TitleManager.CoinMedalRate1;
-			ItemManager.Coin += TitleManager.CoinMedalRate2;
-			ItemManager.Coin += TitleManager.CoinMedalRate3;
 
 			rateCoin += TitleManager.CoinMedalRate1;
-			rateCoin += TitleManager.CoinMedalRate2;
-			rateCoin += TitleManager.CoinMedalRate3;
 		}
-		if(StageSelectManager.StarLoad(StageNumber) == 1)
+		if(StageSelectManager.StarLoad(StageNumber) <= 1 && score > StageBasket.Star2)
 		{
 			ItemManager.Coin += TitleManager.CoinMedalRate2;
-			ItemManager.Coin += TitleManager.CoinMedalRate3;
 
 			rateCoin += TitleManager.CoinMedalRate2;
-			rateCoin += TitleManager.CoinMedalRate3;
 		}
-		if(StageSelectManager.StarLoad(StageNumber) == 2)
+		if(StageSelectManager.StarLoad(StageNumber) <= 2 && score > StageBasket.Star3)
 		{
 			ItemManager.Coin += TitleManager.CoinMedalRate3;
 

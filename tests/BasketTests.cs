@@ -406,6 +406,8 @@ public class BasketTests : SceneTest
 			Seconds(2);
 			Assert.True(F<GameObject>("clearDialog").activeSelf);
 			Assert.Equal(star3 + 1, StageSelectManager.StarLoad(8));
+			// coins for the new medals only: the first, then the second
+			Assert.Equal(star3 == 0 ? TitleManager.CoinMedalRate1 : TitleManager.CoinMedalRate1 + TitleManager.CoinMedalRate2, ItemManager.Coin);
 			Assert.Equal(star3 == 1, F<GameObject>("clearMedal2").activeSelf);
 			Assert.False(F<GameObject>("clearMedal3").activeSelf);
 			Press(bm.RetryButton);

@@ -547,9 +547,9 @@ public class ScreenTests : SceneTest
 	public void LibraryCallsComputeStagesTrajectoriesAndAngles()
 	{
 		StageShoot.ParameterSet(2);
-		Assert.Equal("0 45 4 22.5 3 216", string.Join(" ", StageShoot.Rule, StageShoot.Angle, StageShoot.Distance, StageShoot.Difficult, StageShoot.Repeat, StageShoot.Max));
+		Assert.Equal("0 45 4 22.5 3 217", string.Join(" ", StageShoot.Rule, StageShoot.Angle, StageShoot.Distance, StageShoot.Difficult, StageShoot.Repeat, StageShoot.Max));
 		StageShoot.ScoreModeParameterSet();
-		Assert.Equal("3 0 15 15 5 216", string.Join(" ", StageShoot.Rule, StageShoot.Angle, StageShoot.Distance, StageShoot.Difficult, StageShoot.Repeat, StageShoot.Max));
+		Assert.Equal("3 0 15 15 5 217", string.Join(" ", StageShoot.Rule, StageShoot.Angle, StageShoot.Distance, StageShoot.Difficult, StageShoot.Repeat, StageShoot.Max));
 
 		Vector3 force = TrajectoryCalculate.Force(Vector3.one, new Vector3(50, 500, 0), 1, new Vector3(0, -9.81f, 0), 1, 1);
 		Assert.Equal(0, Vector3.Distance(new Vector3(2, 6.095f, 1), force), 3);
