@@ -1,6 +1,6 @@
 // B1–B9: the basket mode played in the engine stand-in as a player drives it.
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,8 +9,7 @@ public class BasketTests : SceneTest
 {
 	BasketManager bm;
 
-	static object Get(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
-	T F<T>(string f) { return (T)Get(bm, f); }
+	T F<T>(string f) { return Get<T>(bm, f); }
 	string Txt(string f) { return F<Text>(f).text; }
 
 	public BasketTests() { BasketManager.ItemGold = BasketManager.ItemSilver = BasketManager.ItemTime = BasketManager.MovieShowFlg = false; }
@@ -35,8 +34,8 @@ public class BasketTests : SceneTest
 		logo.SetActive(true);
 		logo.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 		Ball template = F<Ball>("ball");
-		for (int i = 0; i < 3; i++) ((List<Material>)Get(template, "materialList")).Add(new Material { name = "special silver gold".Split(' ')[i] });
-		for (int i = 0; i < 12; i++) ((List<Material>)Get(template, "userMaterialList")).Add(new Material { name = "user" + i });
+		for (int i = 0; i < 3; i++) Get<List<Material>>(template, "materialList").Add(new Material { name = "special silver gold".Split(' ')[i] });
+		for (int i = 0; i < 12; i++) Get<List<Material>>(template, "userMaterialList").Add(new Material { name = "user" + i });
 		Frames(1);
 	}
 
@@ -126,6 +125,7 @@ public class BasketTests : SceneTest
 	[Fact]
 	public void B4_ClearGivesMedalsStarsCoinsForNewMedalsLevelLifeAndBests()
 	{
+		var server = Server;
 		StageSelectManager.Level = 7;
 		StageSelectManager.StarRecord(8, 1);
 		LifeManager.Life = 3;
@@ -146,6 +146,9 @@ public class BasketTests : SceneTest
 		Assert.Equal(18, BasketManager.HighScoreLoad(8));
 		Assert.Equal(18, LoginTimer.DailyBest);
 		Assert.False(F<GameObject>("gameOverDialog").activeSelf);
+		Settle();
+		Assert.Contains(server.History, r => r["kind"] == "1" && r["int01"] == "8" && r["int03"] == "18");
+		Assert.Equal(18, server.Ranking.Single(r => r.generateId == Utility.GenerateId).score);
 	}
 
 	[Fact]

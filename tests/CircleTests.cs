@@ -1,7 +1,6 @@
 // D1-D4: circle mode played from start to result, and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +11,7 @@ public class CircleTests : SceneTest
 	CircleManager manager;
 	PlayerBall player;
 
-	T Slot<T>(string field) { return (T)typeof(CircleManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager); }
+	T Slot<T>(string field) { return Get<T>(manager, field); }
 	List<Target> Targets { get { return Slot<List<Target>>("targetList"); } }
 	string Moves { get { return Slot<Text>("movesText").text; } }
 
@@ -116,6 +115,7 @@ public class CircleTests : SceneTest
 	[Fact]
 	public void D2_OwnColorDestroysTargetsUntilTheStageIsCleared()
 	{
+		var server = Server;
 		StageSelectManager.Level = 3;
 		Play(4);
 		Assert.Equal("4", Moves);
@@ -137,7 +137,8 @@ public class CircleTests : SceneTest
 		Assert.Equal(4, StageSelectManager.Level);
 		Assert.True(Slot<Text>("clearText").gameObject.activeSelf);
 		Assert.Equal(2, ((PlayGamesPlatform)Social.Active).ReportedScores.Single().Value);
-		Assert.EndsWith("insertCommonHistory", Cross.JsonManager.Instance.GetComponent<Cross.JsonOperation>().Url);
+		Settle();
+		Assert.Contains(server.History, r => r["kind"] == "1" && r["int01"] == "4" && r["int04"] == "0");
 	}
 
 	[Fact]

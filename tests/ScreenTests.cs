@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using Cross.Android;
 using GooglePlayGames;
 using UnityEngine;
@@ -22,19 +19,7 @@ using Random = UnityEngine.Random;
 
 public class ScreenTests : SceneTest
 {
-	// scene slots and what the player sees, read and filled by field name
-	static FieldInfo Field(object o, string name)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(name);
-	}
-	static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
-	static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
-	static string Text(object o, string name) { return Get<Text>(o, name).text; }
+	// what the player sees
 	static bool On(object o, string name) { return Get<GameObject>(o, name).activeSelf; }
 
 	static void InCulture(string name, Action action)
@@ -42,40 +27,6 @@ public class ScreenTests : SceneTest
 		CultureInfo old = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo(name);
 		try { action(); } finally { CultureInfo.CurrentCulture = old; }
-	}
-
-	// the game server on this machine: records each posted form
-	sealed class Server : IDisposable
-	{
-		readonly HttpListener http = new HttpListener();
-		public readonly List<string> Posts = new List<string>();
-		public Server()
-		{
-			var free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			string root = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-			free.Stop();
-			http.Prefixes.Add(root);
-			http.Start();
-			Environment.SetEnvironmentVariable(Cross.JsonManager.ServerSetting, root.TrimEnd('/'));
-			Task.Run(() =>
-			{
-				while (http.IsListening)
-				{
-					HttpListenerContext c;
-					try { c = http.GetContext(); } catch (Exception) { return; }
-					string body = new StreamReader(c.Request.InputStream).ReadToEnd();
-					lock (Posts) Posts.Add(c.Request.Url.AbsolutePath + "?" + body);
-					c.Response.Close();
-				}
-			});
-		}
-		public string[] Wait(int n)
-		{
-			for (int i = 0; i < 500 && Posts.Count < n; i++) Thread.Sleep(10);
-			lock (Posts) return Posts.ToArray();
-		}
-		public void Dispose() { http.Close(); }
 	}
 
 	// E2: the shop scene with balls 1..9, "ball n" priced n*100, rate 1 + n/2
@@ -106,43 +57,41 @@ public class ScreenTests : SceneTest
 	[Fact]
 	public void BallShopListsSelectsWalksAndBuys()
 	{
-		using (var server = new Server())
+		var server = Server;
+		ItemManager.Coin = 500;
+		BallChangeManager.BallRecord(3, 1);
+		var shop = Shop();
+		var items = Get<List<BallChangeItem>>(shop, "ballChangeItemList");
+		Assert.Equal(new[] { "ball1", "ball2", "ball3", "ball8", "ball4", "ball7", "ball5", "ball9", "ball6" }, items.Select(i => Text(i, "nameText")));
+		Assert.Equal("x800", Text(items[3], "priceText"));
+		Assert.Equal("x5倍", Text(items[3], "skillText"));
+		Assert.Equal("購入済,買う,購入済,買う", string.Join(",", items.Take(4).Select(i => Text(i, "labelText"))));
+
+		Tap(items[2], 20);
+		Assert.Equal(3, PlayerPrefs.GetInt(BallChangeManager.SelectBallSave));
+		Assert.Equal("about3", Text(shop, "explanatoryText"));
+
+		Func<int, string> walk = vec => string.Concat(Enumerable.Range(0, 9).Select(_ =>
 		{
-			ItemManager.Coin = 500;
-			BallChangeManager.BallRecord(3, 1);
-			var shop = Shop();
-			var items = Get<List<BallChangeItem>>(shop, "ballChangeItemList");
-			Assert.Equal(new[] { "ball1", "ball2", "ball3", "ball8", "ball4", "ball7", "ball5", "ball9", "ball6" }, items.Select(i => Text(i, "nameText")));
-			Assert.Equal("x800", Text(items[3], "priceText"));
-			Assert.Equal("x5倍", Text(items[3], "skillText"));
-			Assert.Equal("購入済,買う,購入済,買う", string.Join(",", items.Take(4).Select(i => Text(i, "labelText"))));
+			shop.LeftRightButtonChange(vec);
+			return Text(shop, "explanatoryText").Substring(5);
+		}));
+		Assert.Equal("847596123", walk(1));
+		Assert.Equal("216957483", walk(-1));
+		Assert.Equal(3, BallChangeManager.SelectBall);
 
-			Tap(items[2], 20);
-			Assert.Equal(3, PlayerPrefs.GetInt(BallChangeManager.SelectBallSave));
-			Assert.Equal("about3", Text(shop, "explanatoryText"));
-
-			Func<int, string> walk = vec => string.Concat(Enumerable.Range(0, 9).Select(_ =>
-			{
-				shop.LeftRightButtonChange(vec);
-				return Text(shop, "explanatoryText").Substring(5);
-			}));
-			Assert.Equal("847596123", walk(1));
-			Assert.Equal("216957483", walk(-1));
-			Assert.Equal(3, BallChangeManager.SelectBall);
-
-			items[1].BuyButton();
-			Assert.True(On(shop, "buyDialog"));
-			Assert.Equal("x200", Text(shop, "buyDialogPrice"));
-			shop.BallBuyButton();
-			Assert.Equal(300, ItemManager.Coin);
-			Assert.Equal(1, BallChangeManager.BallLoad(2));
-			Assert.Equal(2, BallChangeManager.SelectBall);
-			Assert.False(On(shop, "buyDialog"));
-			Assert.Equal("購入済", Text(items[1], "labelText"));
-			string[] posts = server.Wait(2);
-			Assert.Contains(posts, p => p.Contains("insertCommonHistory?kind=8&") && p.Contains("&int01=1&int02=1&int03=1&int04=0&") && p.Contains("&int30=300"));
-			Assert.Contains(posts, p => p.Contains("insertCommonHistory?kind=7&") && p.Contains("&int01=0&int02=1&int03=0&"));
-		}
+		items[1].BuyButton();
+		Assert.True(On(shop, "buyDialog"));
+		Assert.Equal("x200", Text(shop, "buyDialogPrice"));
+		shop.BallBuyButton();
+		Assert.Equal(300, ItemManager.Coin);
+		Assert.Equal(1, BallChangeManager.BallLoad(2));
+		Assert.Equal(2, BallChangeManager.SelectBall);
+		Assert.False(On(shop, "buyDialog"));
+		Assert.Equal("購入済", Text(items[1], "labelText"));
+		Settle();
+		Assert.Contains(server.History, r => r["kind"] == "8" && r["int01"] + r["int02"] + r["int03"] + r["int04"] == "1110" && r["int30"] == "300");
+		Assert.Contains(server.History, r => r["kind"] == "7" && r["int01"] + r["int02"] + r["int03"] == "010");
 	}
 
 	[Fact]

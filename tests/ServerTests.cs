@@ -12,32 +12,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ServerTests : SceneTest, IDisposable
+public class ServerTests : SceneTest
 {
-	readonly GameServer.Server server = new GameServer.Server(0);
+	GameServer.Server server;
 
-	public ServerTests() { Environment.SetEnvironmentVariable(JsonManager.ServerSetting, server.Url); }
-
-	public new void Dispose() { server.Dispose(); base.Dispose(); }
-
-	// runs frames until every request has had its reply and its callbacks (a few seconds at most)
-	static void Settle()
-	{
-		Frames(1);
-		for (int i = 0; i < 500 && UnityEngine.Object.FindObjectOfType<JsonOperation>() != null; i++)
-		{
-			Thread.Sleep(10);
-			Frames(1);
-		}
-	}
-
-	// a serialized scene slot of a component (reads what the player sees)
-	static T Slot<T>(object owner, string field)
-	{
-		return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
-	}
-
-	static string Text(object owner, string field) { return Slot<Text>(owner, field).text; }
+	public ServerTests() { server = Server; }
 
 	[Fact]
 	public void RankingListsEveryPlayerWithRankAndNameSetRenamesOnTheServer()
@@ -50,20 +29,20 @@ public class ServerTests : SceneTest, IDisposable
 
 		var ranking = Make<RankingManager>();
 		Settle();
-		var rows = Slot<List<RankingItem>>(ranking, "rankingItemList");
+		var rows = Get<List<RankingItem>>(ranking, "rankingItemList");
 		Assert.Equal(new[] { "1st", "2nd", "3rd", "4th" }, rows.Select(r => Text(r, "numberText")));
 		Assert.Equal(new[] { "Aki", "NO NAME", "Bo", "Me" }, rows.Select(r => Text(r, "nameText")));
 		Assert.Equal(new[] { "900", "700", "500", "300" }, rows.Select(r => Text(r, "scoreText")));
 		Assert.Equal(Utility.CountryCode, Text(rows[3], "countryText"));
-		Assert.True(rows.All(r => r.gameObject.activeSelf && r.transform.parent == Slot<RectTransform>(ranking, "content")));
+		Assert.True(rows.All(r => r.gameObject.activeSelf && r.transform.parent == Get<RectTransform>(ranking, "content")));
 		Assert.Equal("4th", Text(ranking, "userYourNumberText"));
 		Assert.Equal("NO NAME", Text(ranking, "userYourNameText"));
 
-		var input = Slot<InputField>(ranking, "inputField");
+		var input = Get<InputField>(ranking, "inputField");
 		ranking.NameSet();
 		Settle();
 		Assert.Equal("Me", server.Ranking.Single(r => r.generateId == Utility.GenerateId).userName);
-		Assert.Same(rows, Slot<List<RankingItem>>(ranking, "rankingItemList"));
+		Assert.Same(rows, Get<List<RankingItem>>(ranking, "rankingItemList"));
 
 		input.text = "Neo";
 		ranking.NameSet();
@@ -73,7 +52,7 @@ public class ServerTests : SceneTest, IDisposable
 		Assert.Equal("Neo", Text(ranking, "userYourNameText"));
 		Assert.Equal("", input.text);
 		Assert.True(rows.All(r => r == null));
-		Assert.Equal(4, Slot<List<RankingItem>>(ranking, "rankingItemList").Count);
+		Assert.Equal(4, Get<List<RankingItem>>(ranking, "rankingItemList").Count);
 	}
 
 	// one stage play as BasketManager.SendServer records it: stage, score, miss, goals, shots, ratings
@@ -98,12 +77,12 @@ public class ServerTests : SceneTest, IDisposable
 		var common = Make<LoadCommonManager>();
 		var stats = Make<LoadHistoryCommonManager>();
 		string[] shown = { "loadHistoryCommonUserAvgScoreText", "loadHistoryCommonUserFailureRateText", "loadHistoryCommonAllAvgScoreText", "loadHistoryCommonAllFailureRateText" };
-		foreach (string f in shown) Slot<Text>(stats, f).gameObject.SetActive(false);
+		foreach (string f in shown) Get<Text>(stats, f).gameObject.SetActive(false);
 		stats.ServerScoreActive(null);
 		Settle();
 		Assert.Equal("Excellent : 3", Text(common, "excellentText"));
 		Assert.Equal(new[] { "Your  75", "Your  50 %", "World  60", "World  34 %" }, shown.Select(f => Text(stats, f)));
-		Assert.True(shown.All(f => Slot<Text>(stats, f).gameObject.activeSelf));
+		Assert.True(shown.All(f => Get<Text>(stats, f).gameObject.activeSelf));
 		Assert.Equal("Success Rate", Text(stats, "FailureRateText"));
 
 		CultureInfo culture = CultureInfo.CurrentCulture;
@@ -119,11 +98,11 @@ public class ServerTests : SceneTest, IDisposable
 
 		BasketManager.StageNumber = 5;
 		var none = Make<LoadHistoryCommonManager>();
-		foreach (string f in shown) Slot<Text>(none, f).gameObject.SetActive(false);
+		foreach (string f in shown) Get<Text>(none, f).gameObject.SetActive(false);
 		none.ServerScoreActive(null);
 		var commonNone = Make<LoadCommonManager>();
 		Settle();
-		Assert.True(shown.All(f => !Slot<Text>(none, f).gameObject.activeSelf && Text(none, f) == ""));
+		Assert.True(shown.All(f => !Get<Text>(none, f).gameObject.activeSelf && Text(none, f) == ""));
 		Assert.Equal("", Text(commonNone, "excellentText"));
 	}
 
