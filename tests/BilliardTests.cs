@@ -1,0 +1,204 @@
+// Billiard mode (issue 4, jobs C1-C10): the test stands in for the scene, a board lying flat
+// (1 px = 1/128 unit, map cell 61 px) under a camera looking down, and plays as a player does.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BilliardTests : SceneTest
+{
+	BilliardManager m;
+	BallOriginal ball;
+	int flip = 1;
+
+	object F(string n) { return typeof(BilliardManager).GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m); }
+	T F<T>(string n) { return (T)F(n); }
+	string Txt(string n) { return F<Text>(n).text; }
+	bool On(string n) { return F<GameObject>(n).activeSelf; }
+	static void Fill(object o, string n, object v) { o.GetType().GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v); }
+
+	static GameObject Go(string name, Component parent, string tag = "Untagged")
+	{
+		var g = new GameObject(name) { tag = tag };
+		g.transform.SetParent(parent.transform, false);
+		return g;
+	}
+
+	static List<GameObject> Gos(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToList(); }
+	static List<Sprite> Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToList(); }
+
+	// puts a scene object under its own parents (the code turns its parent or grandparent on and off)
+	void Nest(string field, int depth)
+	{
+		var c = (Component)F(field);
+		for (int i = 0; i < depth; i++) c.transform.SetParent(Go(field + "Parent", c.transform.parent).transform, false);
+	}
+
+	static Vector3 Screen(float x, float z) { return new Vector3(360 + 128 * x, 640 + 128 * z, 0); }
+
+	void Play(int stage, bool score = false)
+	{
+		Physics.gravity = Vector3.zero;	// the table holds the balls up
+		BilliardManager.ScoreMode = score;
+		BilliardManager.StageNumber = stage;
+		StageSelectManager.ReleaseFlg = false;
+		var go = new GameObject("# BilliardManager");
+		go.transform.position = Vector3.up;
+		go.transform.eulerAngles = new Vector3(90, 0, 0);
+		go.transform.localScale = Vector3.one / 128;
+		m = go.AddComponent<BilliardManager>();
+		F<GameObject>("cell").transform.localPosition = new Vector3(-244, 320, 0);
+		F<Camera>("cam").transform.position = new Vector3(0, 8, 0);
+		foreach (var f in new[] { "movesText", "stageNumText", "feverGauge2", "magnificationBallImage" }) Nest(f, 1);
+		foreach (var f in new[] { "missText", "scoreModeNumText", "guideImage" }) Nest(f, 2);
+
+		foreach (var f in new[] { "floorReviveParent", "ballReviveParent", "enemyReviveParent", "ballParent", "ballParentParent" }) F<GameObject>(f).SetActive(true);
+		ball = F<BallOriginal>("ball");
+		ball.tag = "BallOriginal";
+		ball.gameObject.AddComponent<BallAll>();
+		ball.rigidBody.mass = 30;
+		ball.rigidBody.drag = 3;
+		F<GameObject>("ballParent").transform.SetParent(F<GameObject>("ballParentParent").transform, false);
+		ball.transform.SetParent(F<GameObject>("ballParent").transform, false);
+		ball.gameObject.SetActive(true);
+
+		var enemy = F<BallEnemy>("ballEnemy");
+		enemy.tag = "EnemyBall";
+		var motions = Enumerable.Range(0, 10).Select(i => Go("motion" + i, m).AddComponent<MotionObject>()).ToList();
+		foreach (var mo in motions) mo.motiontList = Gos(mo, 3);
+		Fill(enemy, "motionObjectList", motions);
+
+		var tags = new Dictionary<int, string> { { 18, "Bumper" }, { 19, "WarpFloor" }, { 23, "RightTurn" }, { 24, "LeftTurn" }, { 25, "UpTurn" }, { 26, "DownTurn" } };
+		var gimmicks = F<List<Gimmick>>("gimmickList");
+		for (int i = 1; i <= 28; i++)
+		{
+			var g = Go("gimmick" + i, m, tags.ContainsKey(i) ? tags[i] : "Untagged");
+			g.SetActive(false);
+			var gi = g.AddComponent<Gimmick>();
+			Fill(gi, "warpList", new List<Vector3> { new Vector3(-100, 0, 0), new Vector3(100, 0, 0) });
+			gimmicks.Add(gi);
+		}
+		var floors = F<List<GameObject>>("floorList");
+		floors.Add(Go("floor1", m, "SpeedUp"));
+		floors.Add(Go("floor2", m, "SpeedDown"));
+		foreach (var f in floors) f.SetActive(false);
+
+		var goals = Go("goals", m);
+		for (int i = 0; i < 3; i++)
+		{
+			var w = Go("goalWall" + i, goals.transform).AddComponent<GoalWall>();
+			w.rightLeft = w.gameObject.AddComponent<RightLeft>();
+			w.rightLeft.enabled = false;
+			F<List<GoalWall>>("goalWallArray").Add(w);
+		}
+		var orders = Go("orders", m);
+		F<List<Image>>("orderImageList").AddRange(Enumerable.Range(0, 3).Select(i => Go("order" + i, orders.transform).AddComponent<Image>()));
+		F<List<Sprite>>("orderSpriteList").AddRange(Sprites(9));
+		for (int i = 1; i <= 6; i++) F<List<GameObject>>("ballMotionCharacter" + i + "List").AddRange(Gos(m, 4));
+		F<List<GameObject>>("characterList").AddRange(Gos(m, 6));
+		F<List<Sprite>>("ballDummySpriteList").AddRange(Sprites(6));
+		F<List<Sprite>>("plusSpriteList").AddRange(Sprites(10));
+		Frames(1);
+	}
+
+	List<BallEnemy> Enemies { get { return m.ballEnemyList.Where(e => e != null).ToList(); } }
+	List<Gimmick> Gimmicks(Gimmick.CategoryType t) { return F<List<Gimmick>>("gimmickSubList").Where(g => g != null && g.categoryType == t).ToList(); }
+
+	// a flick of d units of drag (up, then down, so the ball stays on the table); hit: the enemy it touches
+	void Shot(float d = 0.4f, GameObject hit = null)
+	{
+		Vector3 p = Screen(ball.transform.position.x, ball.transform.position.z);
+		EngineHost.MouseDown(p);
+		m.InjectionButtonDown();
+		Frames(1);
+		EngineHost.MouseMove(p + new Vector3(0, 128 * d * flip, 0));
+		Frames(1);
+		EngineHost.MouseUp(p + new Vector3(0, 128 * d * flip, 0));
+		m.InjectionButtonUp();
+		flip = -flip;
+		if (hit != null) ball.SendMessage("OnCollisionEnter", new Collision(hit));
+		Seconds(1.5f);
+	}
+
+	static void Push(Component c, float vx, float vz = 0) { c.GetComponent<Rigidbody>().velocity = new Vector3(vx, 0, vz); }
+
+	[Fact]
+	public void C1StartPlacesTheMapGoalsOrderTextsAndCharacter()
+	{
+		BallChangeManager.SelectBall = 3;
+		Play(9);
+		var first = Enemies.Single(e => e.enemyType == BallEnemy.Type.Order1);
+		Assert.Equal(new Vector3(-183, 128, 259) / 128, first.transform.position);
+		Assert.Equal(3, Enemies.Count);
+		Assert.Single(Enemies, e => e.enemyType == BallEnemy.Type.Death);
+		Assert.Equal(new Vector3(-224, 128, 137) / 128, Gimmicks(Gimmick.CategoryType.Rotate)[0].transform.position);
+		Assert.Equal(2, Gimmicks(Gimmick.CategoryType.WarpHall).Count);
+		Assert.Equal(12, F<List<Gimmick>>("gimmickSubList").Count);
+		Assert.Equal(new Vector3(-244, 128, 198) / 128, GameObject.Find("floor1(Clone)").transform.position);
+		Assert.Equal(new Vector3(0, 128, -290) / 128, ball.transform.position);
+
+		var walls = F<List<GoalWall>>("goalWallArray");
+		Assert.Equal(new[] { GoalWall.Type.AbsorbHole, GoalWall.Type.BreakWall, GoalWall.Type.AbsorbHole }, walls.Select(w => w.type));
+		Assert.False(walls[0].boxCollider.enabled || walls[0].image.enabled);
+		Assert.True(walls[1].boxCollider.enabled && walls[1].image.enabled);
+
+		var icons = F<List<Image>>("orderImageList");
+		Assert.Equal(F<List<Sprite>>("orderSpriteList").Take(2), icons.Take(2).Select(i => i.sprite));
+		Assert.False(icons[2].gameObject.activeSelf);
+		Assert.Equal(new[] { "9", "10", "5" }, new[] { Txt("stageNumText"), Txt("movesText"), Txt("missText") });
+		Assert.Equal(new[] { false, false, true, false }, F<List<GameObject>>("characterList").Take(4).Select(c => c.activeSelf));
+		Assert.Same(F<List<Sprite>>("ballDummySpriteList")[2], F<Image>("ballBodyDummyImage").sprite);
+	}
+
+	[Fact]
+	public void C2FlickSendsTheBallCostsAMoveAndAMissWhenNothingIsTouched()
+	{
+		Play(3);
+		Shot(0.2f);
+		Assert.True(Vector3.Distance(new Vector3(0, 128, -290) / 128, ball.transform.position) < 1e-4f);
+		Assert.Equal("8", Txt("movesText"));
+		Shot();
+		Assert.Equal("7", Txt("movesText"));
+		Assert.True(ball.transform.position.z < -2.9f);
+		Assert.Equal("2", Txt("missText"));
+		Shot(0.4f, Enemies[0].gameObject);
+		Assert.Equal(new[] { "6", "2" }, new[] { Txt("movesText"), Txt("missText") });
+	}
+
+	[Fact]
+	public void C3EnemiesSinkInOrderDeathComesBackAndAFallenBallIsPlacedFreely()
+	{
+		Play(9);
+		var death = Enemies.Single(e => e.enemyType == BallEnemy.Type.Death);
+		var two = Enemies.Single(e => e.enemyType == BallEnemy.Type.Order2);
+		var one = Enemies.Single(e => e.enemyType == BallEnemy.Type.Order1);
+		Vector3 home = two.transform.position;
+		Push(death, 0, 8);
+		Push(two, 0, 8);
+		Seconds(1.5f);
+		Assert.False(death == null || two == null);
+		Assert.Equal(home, two.transform.position);
+		Push(one, 0, 8);
+		Seconds(1.5f);
+		Assert.True(one == null);
+		var icons = F<List<Image>>("orderImageList");
+		Assert.Same(F<List<Sprite>>("orderSpriteList")[1], icons[0].sprite);
+		Assert.False(icons[1].gameObject.activeSelf);
+
+		Push(ball, 12);
+		Seconds(2.5f);
+		Assert.Equal("2", Txt("missText"));
+		Assert.True(F<GameObject>("ballBodyDummy").activeSelf);
+		EngineHost.MouseDown(Screen(home.x, home.z - 0.3f));
+		Frames(1);
+		EngineHost.MouseUp(Screen(home.x, home.z - 0.3f));
+		Frames(1);
+		Assert.True(On("noneSetEffect"));
+		EngineHost.MouseUp(Screen(0, -2));
+		Frames(1);
+		Assert.False(On("ballBodyDummy"));
+		Assert.Equal(new Vector3(0, 1, -2), ball.transform.position);
+	}
+}
