@@ -2965,15 +2965,11 @@ public partial class BilliardManager : MonoBehaviour
             if (ballEnemyList[i].enemyType != BallEnemy.Type.Death)
             {
                 // スピードが0じゃなかったら状態が止まってない
-                if (Mathf.Abs(ballEnemyList[i].rigidBody.velocity.x) > 1)
+                if (Mathf.Abs(ballEnemyList[i].rigidBody.velocity.x) > 1 ||
+                    Mathf.Abs(ballEnemyList[i].rigidBody.velocity.y) > 1 ||
+                    Mathf.Abs(ballEnemyList[i].rigidBody.velocity.z) > 1)
                 {
-                    if (Mathf.Abs(ballEnemyList[i].rigidBody.velocity.y) > 1)
-                    {
-                        if (Mathf.Abs(ballEnemyList[i].rigidBody.velocity.z) > 1)
-                        {
-                            return false;
-                        }
-                    }
+                    return false;
                 }
             }
 
