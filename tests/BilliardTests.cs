@@ -1,9 +1,14 @@
 // Billiard mode (issue 4, jobs C1-C10): the test stands in for the scene, a board lying flat
 // (1 px = 1/128 unit, map cell 61 px) under a camera looking down, and plays as a player does.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
+using Screen = UnityEngine.Screen;
 using UnityEngine.UI;
 using Xunit;
 
@@ -36,11 +41,51 @@ public class BilliardTests : SceneTest
 		for (int i = 0; i < depth; i++) c.transform.SetParent(Go(field + "Parent", c.transform.parent).transform, false);
 	}
 
-	static Vector3 Screen(float x, float z) { return new Vector3(360 + 128 * x, 640 + 128 * z, 0); }
+	static Vector3 At(float x, float z) { return new Vector3(360 + 128 * x, 640 + 128 * z, 0); }
+
+	// the game server: records each request's path and form
+	static readonly List<string> Posts = new List<string>();
+	static HttpListener server;
+
+	static void Serve()
+	{
+		if (server == null)
+		{
+			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = new HttpListener();
+			server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			server.Start();
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				while (true)
+				{
+					var c = server.GetContext();
+					lock (Posts) Posts.Add(c.Request.Url.AbsolutePath + "?" + new StreamReader(c.Request.InputStream).ReadToEnd());
+					c.Response.Close();
+				}
+			});
+		}
+		lock (Posts) Posts.Clear();
+		Environment.SetEnvironmentVariable(Cross.JsonManager.ServerSetting, server.Prefixes.First().TrimEnd('/'));
+	}
+
+	static bool Posted(string path, params string[] fields)
+	{
+		for (int i = 0; i < 200; i++)
+		{
+			lock (Posts) if (Posts.Any(p => p.Contains(path) && fields.All(f => ("&" + p.Split('?')[1] + "&").Contains("&" + f + "&")))) return true;
+			System.Threading.Thread.Sleep(10);
+		}
+		return false;
+	}
 
 	void Play(int stage, bool score = false)
 	{
 		Physics.gravity = Vector3.zero;	// the table holds the balls up
+		GooglePlayGames.PlayGamesPlatform.Activate();	// as the title does
 		BilliardManager.ScoreMode = score;
 		BilliardManager.StageNumber = stage;
 		StageSelectManager.ReleaseFlg = false;
@@ -107,9 +152,9 @@ public class BilliardTests : SceneTest
 	List<Gimmick> Gimmicks(Gimmick.CategoryType t) { return F<List<Gimmick>>("gimmickSubList").Where(g => g != null && g.categoryType == t).ToList(); }
 
 	// a flick of d units of drag (up, then down, so the ball stays on the table); hit: the enemy it touches
-	void Shot(float d = 0.4f, GameObject hit = null)
+	void Shot(float d = 0.4f, GameObject hit = null, float wait = 1.5f)
 	{
-		Vector3 p = Screen(ball.transform.position.x, ball.transform.position.z);
+		Vector3 p = At(ball.transform.position.x, ball.transform.position.z);
 		EngineHost.MouseDown(p);
 		m.InjectionButtonDown();
 		Frames(1);
@@ -119,7 +164,7 @@ public class BilliardTests : SceneTest
 		m.InjectionButtonUp();
 		flip = -flip;
 		if (hit != null) ball.SendMessage("OnCollisionEnter", new Collision(hit));
-		Seconds(1.5f);
+		Seconds(wait);
 	}
 
 	static void Push(Component c, float vx, float vz = 0) { c.GetComponent<Rigidbody>().velocity = new Vector3(vx, 0, vz); }
@@ -191,14 +236,74 @@ public class BilliardTests : SceneTest
 		Seconds(2.5f);
 		Assert.Equal("2", Txt("missText"));
 		Assert.True(F<GameObject>("ballBodyDummy").activeSelf);
-		EngineHost.MouseDown(Screen(home.x, home.z - 0.3f));
+		EngineHost.MouseDown(At(home.x, home.z - 0.3f));
 		Frames(1);
-		EngineHost.MouseUp(Screen(home.x, home.z - 0.3f));
+		EngineHost.MouseUp(At(home.x, home.z - 0.3f));
 		Frames(1);
 		Assert.True(On("noneSetEffect"));
-		EngineHost.MouseUp(Screen(0, -2));
+		EngineHost.MouseUp(At(0, -2));
 		Frames(1);
 		Assert.False(On("ballBodyDummy"));
 		Assert.Equal(new Vector3(0, 1, -2), ball.transform.position);
+	}
+
+	[Fact]
+	public void C4ClearGivesStarsCoinsLevelLifeNextStageHistoryThenResult()
+	{
+		Serve();
+		StageSelectManager.TutorialRecord(1, 1);
+		LifeManager.Life = 4;
+		Play(1);
+		var e = Enemies[0];
+		Shot(0.4f, e.gameObject, 0);
+		Push(e, 0, 8);
+		Seconds(1.5f);
+		Assert.True(On("clearImage") && On("resultStar2") && On("resultStar3"));
+		Assert.Equal("ステージ1クリア！！", Txt("resultMessageText"));
+		Assert.Equal(new[] { 60, 1, 5, 2, 3 }, new[] { ItemManager.Coin, StageSelectManager.Level, LifeManager.Life, StageSelectManager.NextStageNumber, StageSelectManager.StarLoad(1) });
+		Assert.True(Posted("insertCommonHistory", "kind=1", "int01=1", "int03=4", "int05=1"));
+		Assert.Equal(3, ((GooglePlayGames.PlayGamesPlatform)Social.Active).ReportedScores.Single(r => r.Key == "YOUR_LEADERBOARD_ID").Value);
+		Assert.True(On("clearButtonParent"));
+		Assert.False(On("clearDialog"));
+		Seconds(1.5f);
+		Assert.True(On("clearDialog"));
+	}
+
+	[Fact]
+	public void C4MissesRunOutContinueGivesOneMissOnceThenGameOver()
+	{
+		Play(3);
+		Shot(); Shot(); Shot();
+		Assert.True(On("continueDialog"));
+		Assert.Equal("MISS+1", Txt("continueIncentiveSubText") + Txt("continueIncentiveText"));
+		m.ContinueYesButton();
+		Assert.False(On("continueDialog"));
+		Assert.Equal("1", Txt("missText"));
+		Shot();
+		Assert.False(On("continueDialog"));
+		Assert.True(On("gameOverImage"));
+		Assert.Equal("ミスが0になったよ", Txt("resultMissText"));
+		Seconds(1);
+		Assert.True(On("gameOverDialog"));
+	}
+
+	[Fact]
+	public void C4NoGameOverWhileAnEnemyStillRollsAndContinueNoEndsTheGame()
+	{
+		StageSelectManager.TutorialRecord(1, 1);
+		Play(1);
+		var e = Enemies[0];
+		e.rigidBody.drag = 1;
+		for (int i = 0; i < 4; i++) Shot();
+		Shot(0.4f, e.gameObject, 0);
+		Push(e, 2.4f);
+		Seconds(0.6f);
+		Assert.False(On("continueDialog"));
+		Seconds(1);
+		Assert.Equal("MOVES+3", Txt("continueIncentiveSubText") + Txt("continueIncentiveText"));
+		m.ContinueNoButton();
+		Assert.False(On("continueDialog"));
+		Assert.Equal("手数が0になったよ", Txt("resultMissText"));
+		Assert.True(On("gameOverImage"));
 	}
 }
