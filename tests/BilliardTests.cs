@@ -148,7 +148,7 @@ public class BilliardTests : SceneTest
 		Frames(1);
 	}
 
-	List<BallEnemy> Enemies { get { return m.ballEnemyList.Where(e => e != null).ToList(); } }
+	List<BallEnemy> Enemies { get { return m.transform.Cast<Transform>().Select(t => t.GetComponent<BallEnemy>()).Where(e => e != null && e.gameObject.activeSelf).ToList(); } }
 	List<Gimmick> Gimmicks(Gimmick.CategoryType t) { return F<List<Gimmick>>("gimmickSubList").Where(g => g != null && g.categoryType == t).ToList(); }
 
 	// a flick of d units of drag (up, then down, so the ball stays on the table); hit: the enemy it touches
@@ -305,5 +305,42 @@ public class BilliardTests : SceneTest
 		Assert.False(On("continueDialog"));
 		Assert.Equal("手数が0になったよ", Txt("resultMissText"));
 		Assert.True(On("gameOverImage"));
+	}
+
+	[Fact]
+	public void C5ScoreModeClockPointsFeverAndResult()
+	{
+		Serve();
+		UnityEngine.Random.InitState(1);
+		BilliardManager.GoldIncrease = true;
+		BallChangeManager.SelectBall = 2;
+		ItemManager.Coin = 10;
+		Play(1, true);
+		Assert.Equal("∞", Txt("movesText"));
+		Seconds(2.5f);
+		Assert.Equal("70", Txt("scoreModeTimeText"));
+		int score = 0;
+		var types = new List<BallEnemy.Type>();
+		for (int i = 0; i < 6; i++)
+		{
+			var e = Enemies.Single();
+			types.Add(e.enemyType);
+			score += 14 * (e.enemyType == BallEnemy.Type.Order4 ? 3 : e.enemyType == BallEnemy.Type.Order5 ? 2 : 1);
+			Shot(0.4f, e.gameObject, 0);
+			Push(e, 0, 12);
+			Seconds(1.5f);
+			Assert.Equal(score.ToString(), Txt("scoreModeScoreText"));
+		}
+		Assert.Contains(BallEnemy.Type.Order5, types);
+		Assert.Contains(BallEnemy.Type.Order4, types);
+		Assert.Equal("×6", Txt("scoreModeNumText"));
+		Assert.True(F<Image>("feverGauge2").transform.parent.gameObject.activeSelf);
+		Assert.Equal("62", Txt("scoreModeTimeText"));
+		Seconds(65);
+		Assert.True(On("scoreModeResultDialog"));
+		int final = (int)(score * 1.02f), coins = (int)(score * 0.015f * 1.02f);
+		Assert.Equal(new[] { 10 + coins, final, 6, final }, new[] { ItemManager.Coin, BilliardManager.ScoreModeScoreBest, BilliardManager.ScoreModeNumBest, LoginTimer.DailyBest });
+		Assert.True(Posted("replaceRanking", "score=" + final));
+		Assert.True(Posted("insertCommonHistory", "kind=5", "int04=" + final));
 	}
 }
