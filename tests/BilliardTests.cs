@@ -31,7 +31,12 @@ public class BilliardTests : SceneTest
 		return g;
 	}
 
-	static List<GameObject> Gos(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToList(); }
+	static List<GameObject> Gos(Component parent, int n)
+	{
+		var list = Enumerable.Range(0, n).Select(i => Go("g" + i, parent)).ToList();
+		list.ForEach(g => g.SetActive(false));
+		return list;
+	}
 	static List<Sprite> Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToList(); }
 
 	// puts a scene object under its own parents (the code turns its parent or grandparent on and off)
@@ -145,7 +150,8 @@ public class BilliardTests : SceneTest
 		F<List<GameObject>>("characterList").AddRange(Gos(m, 6));
 		F<List<Sprite>>("ballDummySpriteList").AddRange(Sprites(6));
 		F<List<Sprite>>("plusSpriteList").AddRange(Sprites(10));
-		Frames(1);
+		F<List<GameObject>>("tutorialStage1List").AddRange(Gos(m, 3));
+		Frames(2);
 	}
 
 	List<BallEnemy> Enemies { get { return m.transform.Cast<Transform>().Select(t => t.GetComponent<BallEnemy>()).Where(e => e != null && e.gameObject.activeSelf).ToList(); } }
@@ -342,5 +348,203 @@ public class BilliardTests : SceneTest
 		Assert.Equal(new[] { 10 + coins, final, 6, final }, new[] { ItemManager.Coin, BilliardManager.ScoreModeScoreBest, BilliardManager.ScoreModeNumBest, LoginTimer.DailyBest });
 		Assert.True(Posted("replaceRanking", "score=" + final));
 		Assert.True(Posted("insertCommonHistory", "kind=5", "int04=" + final));
+	}
+
+	[Fact]
+	public void C6ItemsArePaidWithCoinsOrOpenTheShop()
+	{
+		Play(3);
+		m.ItemButton(1);
+		Assert.True(On("shopDialog"));
+		ItemManager.Coin = 1000;
+		m.ItemSelectButton();
+		Assert.True(On("itemSelect"));
+		m.ItemButton(1);
+		Assert.False(On("itemSelect"));
+		Frames(1);
+		var wall = Gimmicks(Gimmick.CategoryType.Barrier1)[0];
+		Assert.True(wall.boxCollider.isTrigger);
+		Assert.False(Gimmicks(Gimmick.CategoryType.Barrier0)[0].boxCollider.isTrigger);
+		Shot();
+		Assert.False(wall.boxCollider.isTrigger);
+		m.ItemButton(2);
+		Assert.Equal("12", Txt("movesText"));
+		m.ItemButton(3);
+		Assert.Equal(250, ItemManager.Coin);
+		Assert.True(On("ballBodyDummy"));
+		EngineHost.MouseDown(At(0, -1.5f));
+		Frames(1);
+		EngineHost.MouseUp(At(0, -1.5f));
+		Frames(1);
+		Assert.False(On("ballBodyDummy"));
+		Assert.Equal(new Vector3(0, 1, -1.5f), ball.transform.position);
+	}
+
+	[Fact]
+	public void C7PauseAndOutOfLivesRefillBy200CoinsThenRetry()
+	{
+		Play(3);
+		m.PauseButton();
+		Assert.True(On("pauseDialog"));
+		Assert.Equal(0, Time.timeScale);
+		m.PauseButton();
+		Assert.False(On("pauseDialog"));
+		Assert.Equal(1, Time.timeScale);
+		m.RetryButton();
+		Assert.True(On("noLifeDialog"));
+		m.YesButton();
+		Assert.True(On("shopDialog"));
+		ItemManager.Coin = 250;
+		m.YesButton();
+		Assert.Equal(new[] { 50, 5 }, new[] { ItemManager.Coin, LifeManager.Life });
+		Seconds(1.2f);
+		Assert.Equal("Main", Scene);
+		Seconds(0.4f);
+		Assert.Equal("Game", Scene);
+		Assert.Equal(4, LifeManager.Life);
+	}
+
+	[Fact]
+	public void C7AdRefillsALifeAndNextTitleStageLoadTheirScenes()
+	{
+		Play(3);
+		m.RetryButton();
+		m.LifeRecoverButton();
+		Frames(3);
+		Assert.Equal(1, LifeManager.Life);
+		Seconds(1.5f);
+		Assert.Equal(new object[] { "Game", 0 }, new object[] { Scene, LifeManager.Life });
+		Play(3);
+		m.NextButton();
+		Seconds(0.4f);
+		Assert.Equal(new object[] { "Stage", 4 }, new object[] { Scene, BilliardManager.StageNumber });
+		Play(3);
+		m.TitleButton();
+		Seconds(0.4f);
+		Assert.Equal("Title", Scene);
+		Play(3);
+		m.StageConfirmButton();
+		Assert.True(On("lifeConfirmDialog"));
+		m.FinalTransitionButton();
+		Seconds(0.4f);
+		Assert.Equal("Stage", Scene);
+	}
+
+	[Fact]
+	public void C8BarriersLoseHitPointsOnlyDuringAShotAndBreak()
+	{
+		Play(3);
+		var wall = Gimmicks(Gimmick.CategoryType.Barrier2)[0];
+		wall.SendMessage("OnCollisionEnter", new Collision(ball.gameObject));
+		Assert.Equal(2, wall.hitPoint);
+		Shot(0.4f, null, 0);
+		ball.SendMessage("OnCollisionEnter", new Collision(wall.gameObject));
+		Assert.True(F<Animator>("mainCameraAnimator").enabled);
+		wall.SendMessage("OnCollisionEnter", new Collision(ball.gameObject));
+		Assert.Equal(1, wall.hitPoint);
+		wall.SendMessage("OnCollisionEnter", new Collision(ball.gameObject));
+		Frames(1);
+		Assert.True(wall == null);
+		Seconds(1);
+		ItemManager.Coin = 150;
+		m.ItemButton(1);
+		Frames(1);
+		var thick = Gimmicks(Gimmick.CategoryType.Barrier2)[0];
+		Shot(0.4f, null, 0);
+		thick.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+		Frames(1);
+		Assert.True(thick == null);
+	}
+
+	[Fact]
+	public void C8FloorsWarpsFlashAndGoalWallsMoveTheBall()
+	{
+		Play(9);
+		var flash = Gimmicks(Gimmick.CategoryType.Flash)[0];
+		var warpWall = Gimmicks(Gimmick.CategoryType.WarpBarrier0)[0];
+		Seconds(1.1f);
+		Assert.Equal(new Vector3(99999, 99999, 99999), flash.transform.localPosition);
+		Assert.Equal(100, Mathf.Abs(warpWall.transform.localPosition.x));
+		Seconds(1.1f);
+		Assert.Equal(new Vector3(244, 137, 0), flash.transform.localPosition);
+
+		var warps = Gimmicks(Gimmick.CategoryType.WarpHall);
+		ball.SendMessage("OnCollisionEnter", new Collision(warps[0].gameObject));
+		Assert.Equal(warps[1].transform.position.x, ball.transform.position.x);
+		var bumper = Gimmicks(Gimmick.CategoryType.Bumper)[0];
+		ball.SendMessage("OnCollisionEnter", new Collision(bumper.gameObject));
+		Assert.True(bumper.bumperAnimation.enabled);
+
+		var hits = new List<Vector3>();
+		foreach (var other in new[] { GameObject.Find("floor1(Clone)"), GameObject.Find("floor2(Clone)"), Gimmicks(Gimmick.CategoryType.Right)[0].gameObject, Gimmicks(Gimmick.CategoryType.Down)[0].gameObject })
+		{
+			ball.rigidBody.velocity = new Vector3(1, 0, 2);
+			ball.SendMessage("OnCollisionEnter", new Collision(other));
+			hits.Add(ball.rigidBody.velocity);
+		}
+		Assert.Equal(new[] { new Vector3(5.5f, 0, 11), new Vector3(0.5f, 0, 1), new Vector3(3, 0, 0), new Vector3(0, 0, -3) }, hits);
+		var stop = Go("stop", m, "Stop");
+		ball.SendMessage("OnCollisionEnter", new Collision(stop));
+		Assert.Equal(Vector3.zero, ball.rigidBody.velocity);
+
+		var breakable = F<List<GoalWall>>("goalWallArray")[1];
+		breakable.SendMessage("OnCollisionEnter", new Collision(Enemies[0].gameObject));
+		Assert.True(breakable.boxCollider.enabled);
+		breakable.SendMessage("OnCollisionEnter", new Collision(ball.gameObject));
+		Assert.False(breakable.boxCollider.enabled || breakable.image.enabled);
+	}
+
+	[Fact]
+	public void C8MovingGoalWallTurnsAtItsLimit()
+	{
+		Play(8);
+		var walls = F<List<GoalWall>>("goalWallArray");
+		Assert.False(walls[0].rightLeft.enabled);
+		Assert.True(walls[1].rightLeft.enabled);
+		Fill(walls[1].rightLeft, "limit", 0.3f);
+		Frames(14);
+		Assert.Equal(-0.225f, walls[1].transform.localPosition.x, 3);
+		Frames(20);
+		Assert.Equal(-0.09f, walls[1].transform.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void C9TutorialStepsIsRecordedAndSkippedOnReplay()
+	{
+		LifeManager.Life = 1;
+		Play(1);
+		var steps = F<List<GameObject>>("tutorialStage1List");
+		Assert.Equal(new[] { true, false, false }, steps.Select(g => g.activeSelf));
+		Assert.True(On("selectGuard2"));
+		Shot();
+		Assert.Equal(new[] { false, false, true }, steps.Select(g => g.activeSelf));
+		m.TutorialMove();
+		Assert.Equal(1, StageSelectManager.TutorialLoad(1));
+		Assert.DoesNotContain(true, steps.Select(g => g.activeSelf));
+		m.RetryButton();
+		Seconds(0.4f);
+		Play(1);
+		Assert.False(F<List<GameObject>>("tutorialStage1List")[0].activeSelf);
+		Assert.False(On("selectGuard2"));
+	}
+
+	[Fact]
+	public void C10RateDialogAtTheFifthPlayPositiveOpensTheStoreAndGives300Coins()
+	{
+		Play(1);
+		AnimationEndDialog.AppRateCount = 5;
+		var d = Make<AnimationEndDialog>();
+		((Animator)typeof(AnimationEndDialog).GetField("firstTutaAnim", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d)).runtimeAnimatorController = new RuntimeAnimatorController();
+		var dialog = (GameObject)typeof(AnimationEndDialog).GetField("dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
+		Seconds(1.1f);
+		Assert.False(dialog.activeSelf);
+		Seconds(0.3f);
+		Assert.True(dialog.activeSelf);
+		d.Positive();
+		Assert.StartsWith("market://details?id=", Application.openedUrls.Single());
+		Assert.Equal(new[] { 300, 1 }, new[] { ItemManager.Coin, AnimationEndDialog.AppRateFlg });
+		Assert.Equal("+300", Txt("resultPlusCoinEffectText"));
+		Assert.True(F<Text>("resultPlusCoinEffectText").gameObject.activeSelf);
+		Assert.False(dialog.activeSelf);
 	}
 }
