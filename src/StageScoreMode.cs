@@ -4,7 +4,8 @@
  * each column into a static field. The maps use StageBilliard's characters. Score mode is timed
  * and spawns its enemies itself (row 2, columns 1 to 7; in fever rows 1 to 3, columns 4 and 5), so
  * the boards hold the player ball and a few gimmicks outside that area, no enemies, and no move,
- * miss or medal limits. Before the first StageSet the fields hold a blank board.
+ * miss or medal limits. Before the first StageSet the fields hold a blank board. Score mode reads
+ * StageBilliard.ClearOrder, so StageSet clears the order a stage played before left there.
  */
 using UnityEngine;
 
@@ -147,5 +148,6 @@ public class StageScoreMode : MonoBehaviour
 		Hall = Resource[n * StageInt - (StageInt - 6)];
 		MapGimmick = Resource[n * StageInt - (StageInt - 7)];
 		MapFloor = Resource[n * StageInt - (StageInt - 8)];
+		StageBilliard.ClearOrder = "0";	//スコアモードに順番はない (BilliardManager はスコアモードでも StageBilliard.ClearOrder を読む)
 	}
 }
