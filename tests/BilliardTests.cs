@@ -547,4 +547,39 @@ public class BilliardTests : SceneTest
 		Assert.True(F<Text>("resultPlusCoinEffectText").gameObject.activeSelf);
 		Assert.False(dialog.activeSelf);
 	}
+
+	[Fact]
+	public void C5ScoreModeAfterAnOrderedStageScoresEveryCat()
+	{
+		Play(9);
+		m.StageButton();
+		Seconds(0.4f);
+		UnityEngine.Random.InitState(2);
+		Play(1, true);
+		Seconds(2.5f);
+		var e = Enemies.Single();
+		Assert.Equal(BallEnemy.Type.Order2, e.enemyType);
+		Push(e, 0, 12);
+		Seconds(1.5f);
+		Assert.Equal("14", Txt("scoreModeScoreText"));
+	}
+
+	static GameObject Guard(AnimationEndDialog d) { return (GameObject)typeof(AnimationEndDialog).GetField("guardDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d); }
+
+	[Fact]
+	public void C10NegativeCountsAgainNeutralStopsAsking()
+	{
+		var dialogs = new List<AnimationEndDialog>();
+		for (int i = 0; i < 3; i++)
+		{
+			AnimationEndDialog.AppRateCount = 5;
+			dialogs.Add(Make<AnimationEndDialog>());
+			Frames(1);
+			Assert.Equal(i < 2, Guard(dialogs[i]).activeSelf);
+			if (i == 0) dialogs[0].Negative();
+			if (i == 1) dialogs[1].Neutral();
+			Assert.False(Guard(dialogs[i]).activeSelf);
+			Assert.Equal(i == 0 ? 0 : 6, AnimationEndDialog.AppRateCount);
+		}
+	}
 }
