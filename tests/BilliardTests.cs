@@ -150,7 +150,7 @@ public class BilliardTests : SceneTest
 		F<List<GameObject>>("characterList").AddRange(Gos(m, 6));
 		F<List<Sprite>>("ballDummySpriteList").AddRange(Sprites(6));
 		F<List<Sprite>>("plusSpriteList").AddRange(Sprites(10));
-		F<List<GameObject>>("tutorialStage1List").AddRange(Gos(m, 3));
+		foreach (int n in new[] { 1, 2, 4, 6, 7 }) F<List<GameObject>>("tutorialStage" + n + "List").AddRange(Gos(m, 3));
 		Frames(2);
 	}
 
@@ -390,6 +390,10 @@ public class BilliardTests : SceneTest
 		m.PauseButton();
 		Assert.False(On("pauseDialog"));
 		Assert.Equal(1, Time.timeScale);
+		EngineHost.KeyDown(KeyCode.Escape);
+		Frames(1);
+		Assert.True(On("pauseDialog"));
+		m.PauseButton();
 		m.RetryButton();
 		Assert.True(On("noLifeDialog"));
 		m.YesButton();
@@ -562,6 +566,24 @@ public class BilliardTests : SceneTest
 		Push(e, 0, 12);
 		Seconds(1.5f);
 		Assert.Equal("14", Txt("scoreModeScoreText"));
+	}
+
+	[Fact]
+	public void C9ItemTutorialTakesOneTapThenGivesFreePlacementForNothing()
+	{
+		Play(4);
+		var steps = F<List<GameObject>>("tutorialStage4List");
+		m.InjectionButtonDown();
+		Assert.True(steps[1].activeSelf);
+		m.InjectionButtonDown();
+		Frames(1);
+		Assert.False(On("pauseGuard"));
+		m.ItemSelectButton();
+		Assert.True(On("superGuard1") && steps[2].activeSelf);
+		m.ItemButton(99);
+		Assert.False(On("superGuard1"));
+		Assert.Equal(0, ItemManager.Coin);
+		Assert.True(On("ballBodyDummy"));
 	}
 
 	static GameObject Guard(AnimationEndDialog d) { return (GameObject)typeof(AnimationEndDialog).GetField("guardDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d); }
