@@ -3,12 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Screen = UnityEngine.Screen;
 using UnityEngine.UI;
 using Xunit;
 
