@@ -2,10 +2,7 @@
 // (1 px = 1/128 unit, map cell 61 px) under a camera looking down, and plays as a player does.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,11 +13,10 @@ public class BilliardTests : SceneTest
 	BallOriginal ball;
 	int flip = 1;
 
-	object F(string n) { return typeof(BilliardManager).GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m); }
-	T F<T>(string n) { return (T)F(n); }
+	object F(string n) { return Get<object>(m, n); }
+	T F<T>(string n) { return Get<T>(m, n); }
 	string Txt(string n) { return F<Text>(n).text; }
 	bool On(string n) { return F<GameObject>(n).activeSelf; }
-	static void Fill(object o, string n, object v) { o.GetType().GetField(n, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v); }
 
 	static GameObject Go(string name, Component parent, string tag = "Untagged")
 	{
@@ -46,43 +42,10 @@ public class BilliardTests : SceneTest
 
 	static Vector3 At(float x, float z) { return new Vector3(360 + 128 * x, 640 + 128 * z, 0); }
 
-	// the game server: records each request's path and form
-	static readonly List<string> Posts = new List<string>();
-	static HttpListener server;
-
-	static void Serve()
+	// a history row that reached the server with these fields
+	static bool Row(GameServer.Server s, params string[] fields)
 	{
-		if (server == null)
-		{
-			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = new HttpListener();
-			server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			server.Start();
-			System.Threading.Tasks.Task.Run(() =>
-			{
-				while (true)
-				{
-					var c = server.GetContext();
-					lock (Posts) Posts.Add(c.Request.Url.AbsolutePath + "?" + new StreamReader(c.Request.InputStream).ReadToEnd());
-					c.Response.Close();
-				}
-			});
-		}
-		lock (Posts) Posts.Clear();
-		Environment.SetEnvironmentVariable(Cross.JsonManager.ServerSetting, server.Prefixes.First().TrimEnd('/'));
-	}
-
-	static bool Posted(string path, params string[] fields)
-	{
-		for (int i = 0; i < 200; i++)
-		{
-			lock (Posts) if (Posts.Any(p => p.Contains(path) && fields.All(f => ("&" + p.Split('?')[1] + "&").Contains("&" + f + "&")))) return true;
-			System.Threading.Thread.Sleep(10);
-		}
-		return false;
+		return s.History.Any(r => fields.All(f => r.TryGetValue(f.Split('=')[0], out string v) && v == f.Split('=')[1]));
 	}
 
 	void Play(int stage, bool score = false)
@@ -116,7 +79,7 @@ public class BilliardTests : SceneTest
 		enemy.tag = "EnemyBall";
 		var motions = Enumerable.Range(0, 10).Select(i => Go("motion" + i, m).AddComponent<MotionObject>()).ToList();
 		foreach (var mo in motions) mo.motiontList = Gos(mo, 3);
-		Fill(enemy, "motionObjectList", motions);
+		Set(enemy, "motionObjectList", motions);
 
 		var tags = new Dictionary<int, string> { { 18, "Bumper" }, { 19, "WarpFloor" }, { 23, "RightTurn" }, { 24, "LeftTurn" }, { 25, "UpTurn" }, { 26, "DownTurn" } };
 		var gimmicks = F<List<Gimmick>>("gimmickList");
@@ -125,7 +88,7 @@ public class BilliardTests : SceneTest
 			var g = Go("gimmick" + i, m, tags.ContainsKey(i) ? tags[i] : "Untagged");
 			g.SetActive(false);
 			var gi = g.AddComponent<Gimmick>();
-			Fill(gi, "warpList", new List<Vector3> { new Vector3(-100, 0, 0), new Vector3(100, 0, 0) });
+			Set(gi, "warpList", new List<Vector3> { new Vector3(-100, 0, 0), new Vector3(100, 0, 0) });
 			gimmicks.Add(gi);
 		}
 		var floors = F<List<GameObject>>("floorList");
@@ -254,7 +217,7 @@ public class BilliardTests : SceneTest
 	[Fact]
 	public void C4ClearGivesStarsCoinsLevelLifeNextStageHistoryThenResult()
 	{
-		Serve();
+		_ = Server;	// started before the game sends
 		StageSelectManager.TutorialRecord(1, 1);
 		LifeManager.Life = 4;
 		Play(1);
@@ -265,7 +228,7 @@ public class BilliardTests : SceneTest
 		Assert.True(On("clearImage") && On("resultStar2") && On("resultStar3"));
 		Assert.Equal("ステージ1クリア！！", Txt("resultMessageText"));
 		Assert.Equal(new[] { 60, 1, 5, 2, 3 }, new[] { ItemManager.Coin, StageSelectManager.Level, LifeManager.Life, StageSelectManager.NextStageNumber, StageSelectManager.StarLoad(1) });
-		Assert.True(Posted("insertCommonHistory", "kind=1", "int01=1", "int03=4", "int05=1"));
+		Assert.True(Arrived(sv => Row(sv, "kind=1", "int01=1", "int03=4", "int05=1")));
 		Assert.Equal(3, ((GooglePlayGames.PlayGamesPlatform)Social.Active).ReportedScores.Single(r => r.Key == "YOUR_LEADERBOARD_ID").Value);
 		Assert.True(On("clearButtonParent"));
 		Assert.False(On("clearDialog"));
@@ -314,7 +277,7 @@ public class BilliardTests : SceneTest
 	[Fact]
 	public void C5ScoreModeClockPointsFeverAndResult()
 	{
-		Serve();
+		_ = Server;	// started before the game sends
 		UnityEngine.Random.InitState(1);
 		BilliardManager.GoldIncrease = true;
 		BallChangeManager.SelectBall = 2;
@@ -344,8 +307,8 @@ public class BilliardTests : SceneTest
 		Assert.True(On("scoreModeResultDialog"));
 		int final = (int)(score * 1.02f), coins = (int)(score * 0.015f * 1.02f);
 		Assert.Equal(new[] { 10 + coins, final, 6, final }, new[] { ItemManager.Coin, BilliardManager.ScoreModeScoreBest, BilliardManager.ScoreModeNumBest, LoginTimer.DailyBest });
-		Assert.True(Posted("replaceRanking", "score=" + final));
-		Assert.True(Posted("insertCommonHistory", "kind=5", "int04=" + final));
+		Assert.True(Arrived(sv => sv.Ranking.Any(r => r.score == final)));
+		Assert.True(Arrived(sv => Row(sv, "kind=5", "int04=" + final)));
 	}
 
 	[Fact]
@@ -503,7 +466,7 @@ public class BilliardTests : SceneTest
 		var walls = F<List<GoalWall>>("goalWallArray");
 		Assert.False(walls[0].rightLeft.enabled);
 		Assert.True(walls[1].rightLeft.enabled);
-		Fill(walls[1].rightLeft, "limit", 0.3f);
+		Set(walls[1].rightLeft, "limit", 0.3f);
 		Frames(14);
 		Assert.Equal(-0.225f, walls[1].transform.localPosition.x, 3);
 		Frames(20);
@@ -536,8 +499,8 @@ public class BilliardTests : SceneTest
 		Play(1);
 		AnimationEndDialog.AppRateCount = 5;
 		var d = Make<AnimationEndDialog>();
-		((Animator)typeof(AnimationEndDialog).GetField("firstTutaAnim", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d)).runtimeAnimatorController = new RuntimeAnimatorController();
-		var dialog = (GameObject)typeof(AnimationEndDialog).GetField("dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
+		Get<Animator>(d, "firstTutaAnim").runtimeAnimatorController = new RuntimeAnimatorController();
+		var dialog = Get<GameObject>(d, "dialog");
 		Seconds(1.1f);
 		Assert.False(dialog.activeSelf);
 		Seconds(0.3f);
@@ -584,7 +547,7 @@ public class BilliardTests : SceneTest
 		Assert.True(On("ballBodyDummy"));
 	}
 
-	static GameObject Guard(AnimationEndDialog d) { return (GameObject)typeof(AnimationEndDialog).GetField("guardDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d); }
+	static GameObject Guard(AnimationEndDialog d) { return Get<GameObject>(d, "guardDialog"); }
 
 	[Fact]
 	public void C10NegativeCountsAgainNeutralStopsAsking()

@@ -61,6 +61,17 @@ public abstract class SceneTest : IDisposable
 		}
 	}
 
+	/// Waits, without running frames, until what was sent has reached the server stand-in.
+	protected bool Arrived(Func<GameServer.Server, bool> sent)
+	{
+		for (int i = 0; i < 200; i++)
+		{
+			lock (Server) if (sent(Server)) return true;
+			Thread.Sleep(10);
+		}
+		return false;
+	}
+
 	protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
 	// a scene slot of a component, read or filled as the scene would
