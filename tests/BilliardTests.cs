@@ -234,22 +234,35 @@ public class BilliardTests : SceneTest
 		Assert.False(On("clearDialog"));
 		Seconds(1.5f);
 		Assert.True(On("clearDialog"));
+		m.RetryButton();	// a life used: 4
+		Seconds(1.6f);
+		Play(1);
+		e = Enemies[0];
+		Shot(0.4f, e.gameObject, 0);
+		Push(e, 0, 8);
+		Seconds(1.5f);
+		Assert.True(On("clearImage"));
+		Assert.Equal(new[] { 60, 1, 4 }, new[] { ItemManager.Coin, StageSelectManager.Level, LifeManager.Life });
 	}
 
-	[Fact]
-	public void C4MissesRunOutContinueGivesOneMissOnceThenGameOver()
+	[Theory]
+	[InlineData(3, 3, "missText", "MISS+1", "ミス")]
+	[InlineData(1, 5, "movesText", "MOVES+3", "手数")]
+	public void C4MissesOrMovesRunOutContinueGivesMoreOnceThenGameOver(int stage, int shots, string field, string plus, string what)
 	{
-		Play(3);
-		Shot(); Shot(); Shot();
+		StageSelectManager.TutorialRecord(1, 1);
+		Play(stage);
+		for (int i = 0; i < shots; i++) Shot();
 		Assert.True(On("continueDialog"));
-		Assert.Equal("MISS+1", Txt("continueIncentiveSubText") + Txt("continueIncentiveText"));
+		Assert.Equal(plus, Txt("continueIncentiveSubText") + Txt("continueIncentiveText"));
 		m.ContinueYesButton();
 		Assert.False(On("continueDialog"));
-		Assert.Equal("1", Txt("missText"));
-		Shot();
+		string more = plus.Substring(plus.Length - 1);
+		Assert.Equal(more, Txt(field));
+		for (int i = 0; i < int.Parse(more); i++) Shot();
 		Assert.False(On("continueDialog"));
 		Assert.True(On("gameOverImage"));
-		Assert.Equal("ミスが0になったよ", Txt("resultMissText"));
+		Assert.Equal(what + "が0になったよ", Txt("resultMissText"));
 		Seconds(1);
 		Assert.True(On("gameOverDialog"));
 	}
@@ -367,6 +380,21 @@ public class BilliardTests : SceneTest
 		Seconds(0.4f);
 		Assert.Equal("Game", Scene);
 		Assert.Equal(4, LifeManager.Life);
+	}
+
+	[Fact]
+	public void C7WithNoAppLovinAdReadyUnityAdsRefillALife()
+	{
+		Play(3);
+		Shot(); Shot(); Shot();
+		m.ContinueYesButton();	// its AppLovin ad is used up, none loaded since
+		m.RetryButton();
+		m.LifeRecoverButton();
+		Assert.Equal(1, LifeManager.Life);
+		Assert.True(On("lifeEffect"));
+		Assert.False(On("noLifeDialog"));
+		m.UnityAdsYesButton();
+		Assert.Equal(2, LifeManager.Life);
 	}
 
 	[Fact]
@@ -545,6 +573,49 @@ public class BilliardTests : SceneTest
 		Assert.False(On("superGuard1"));
 		Assert.Equal(0, ItemManager.Coin);
 		Assert.True(On("ballBodyDummy"));
+	}
+
+	[Fact]
+	public void C9TutorialsOfStages2_6_7StepAreRecordedAndSkippedOnReplay()
+	{
+		int[] stages = { 2, 6, 7 };
+		foreach (int n in stages)
+		{
+			Play(n);
+			var steps = F<List<GameObject>>("tutorialStage" + n + "List");
+			Assert.Equal(new[] { true, false, false }, steps.Select(g => g.activeSelf));
+			if (n == 2)
+			{
+				Shot();	// a tap only steps
+				Assert.True(steps[1].activeSelf);
+				Shot();
+				Assert.Equal(new[] { false, false, true }, steps.Select(g => g.activeSelf));
+				Assert.Equal("5", Txt("movesText"));
+				Shot();
+				Assert.Equal("4", Txt("movesText"));
+			}
+			else
+			{
+				Shot();
+				Assert.Equal(new[] { false, true, false }, steps.Select(g => g.activeSelf));
+				m.TutorialMove();
+				Assert.True(steps[2].activeSelf);
+				m.TutorialMove();
+			}
+			Assert.Equal(1, StageSelectManager.TutorialLoad(n));
+			Assert.DoesNotContain(true, steps.Select(g => g.activeSelf));
+			m.StageButton();
+			Seconds(0.4f);
+		}
+		foreach (int n in stages)
+		{
+			Play(n);
+			Assert.False(F<List<GameObject>>("tutorialStage" + n + "List")[0].activeSelf);
+			Shot();
+			Assert.Equal(n == 2 ? "4" : "5", Txt("movesText"));
+			m.StageButton();
+			Seconds(0.4f);
+		}
 	}
 
 	static GameObject Guard(AnimationEndDialog d) { return Get<GameObject>(d, "guardDialog"); }
