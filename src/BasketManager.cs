@@ -511,6 +511,7 @@ public class BasketManager : MonoBehaviour
 		if(ScoreMode)
 		{
 			StageNumber = Random.Range(1,6);
+			ItemGold = ItemSilver = ItemTime = false;
 			ItemDialogStop = true;
 			itemUseDilaog.SetActive(true);
 		}
@@ -2505,6 +2506,27 @@ public class BasketManager : MonoBehaviour
 		}
 		SendMovieContinue();
 		RetryButton();
+	}
+
+	/// <summary>
+	/// スコアモードのアイテム（このプレイのみ）
+	/// </summary>
+	public void ItemGoldButton()
+	{
+		ItemGold = true;
+	}
+	public void ItemSilverButton()
+	{
+		ItemSilver = true;
+	}
+	public void ItemTimeButton()
+	{
+		ItemTime = true;
+	}
+	public void ItemStartButton()
+	{
+		itemUseDilaog.SetActive(false);
+		ItemDialogStop = false;
 	}
 	/// <summary>
 	/// デバッグ用

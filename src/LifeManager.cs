@@ -1,5 +1,6 @@
 /*
- * The player's lives, kept in PlayerPrefs; callers keep them at five or fewer.
+ * The player's lives, kept in PlayerPrefs; full (5) when nothing is saved. Callers keep them at five
+ * or fewer.
  */
 using UnityEngine;
 
@@ -12,7 +13,7 @@ public class LifeManager : MonoBehaviour {
 
 	public static int Life {
 		get {
-			return PlayerPrefs.GetInt(LifeSave);
+			return PlayerPrefs.GetInt(LifeSave, 5);
 		}
 		set {
 			PlayerPrefs.SetInt(LifeSave, value);

@@ -1,7 +1,8 @@
 /*
  * Fades a full-screen overlay of a color in or out over a time in seconds of frames (unscaled, so
- * it also runs while the game is paused), then calls the callback once. A request made while a
- * fade is running is ignored, so a caller that asks every frame is answered once.
+ * it also runs while the game is paused), then calls the callback once. A fade-out replaces a
+ * running fade-in; any other request made while a fade is running is ignored, so a caller that asks
+ * every frame is answered once.
  */
 using System;
 using UnityEngine;
@@ -19,8 +20,6 @@ public class ScreenFadeManager : Cross.SingletonDontDestroy<ScreenFadeManager> {
 	private bool fadeOut;
 	private Action callback;
 
-	public bool Fading { get { return callback != null; } }
-
 	/// <summary>
 	/// フェードイン（覆いが消える）
 	/// </summary>
@@ -36,7 +35,7 @@ public class ScreenFadeManager : Cross.SingletonDontDestroy<ScreenFadeManager> {
 	}
 
 	private void Fade(float time, Color color, bool outFlg, Action action) {
-		if (Fading) {
+		if (callback != null && (fadeOut || !outFlg)) {
 			return;
 		}
 		fadeTime = time;
@@ -48,7 +47,7 @@ public class ScreenFadeManager : Cross.SingletonDontDestroy<ScreenFadeManager> {
 	}
 
 	void Update() {
-		if (!Fading) {
+		if (callback == null) {
 			return;
 		}
 		timer += Time.unscaledDeltaTime;

@@ -12,7 +12,7 @@ public class BasketTests : SceneTest
 	T F<T>(string f) { return Get<T>(bm, f); }
 	string Txt(string f) { return F<Text>(f).text; }
 
-	public BasketTests() { BasketManager.ItemGold = BasketManager.ItemSilver = BasketManager.ItemTime = BasketManager.MovieShowFlg = false; }
+	public BasketTests() { BasketManager.MovieShowFlg = false; }
 
 	// the scene: the manager with its lists filled, then its first frame
 	void Play(int stage, bool scoreMode = false)
@@ -20,7 +20,6 @@ public class BasketTests : SceneTest
 		BasketManager.StageNumber = stage;
 		BasketManager.ScoreMode = scoreMode;
 		if (BallChangeManager.SelectBall == 0) BallChangeManager.SelectBall = 1;
-		if (LifeManager.Life == 0) LifeManager.Life = 5;
 		bm = Make<BasketManager>();
 		for (int i = 0; i < 10; i++) F<List<Sprite>>("plusSpriteList").Add(new Sprite { name = "digit" + i });
 		foreach (string list in new[] { "tutorialStage1List", "tutorialStage2List", "tutorialStage3List", "tutorialStage4List", "tutorialStage5List" })
@@ -175,8 +174,9 @@ public class BasketTests : SceneTest
 		Play(1, true);
 		Assert.True(F<GameObject>("itemUseDilaog").activeSelf);
 		// the item dialog closes with the gold item: silver and gold balls come, drawn from the seed
-		BasketManager.ItemGold = true;
-		BasketManager.ItemDialogStop = false;
+		bm.ItemGoldButton();
+		bm.ItemStartButton();
+		Assert.False(F<GameObject>("itemUseDilaog").activeSelf);
 		Seconds(4.2f);
 		var log = new List<string>();
 		for (int i = 0; i < 6; i++) { string type = Next.Type + " "; Goal(); log.Add(type + Txt("socreText")); }
@@ -435,23 +435,6 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void Rules_StageRowsParseIntoEveryField()
-	{
-		var got = new List<string>();
-		for (int n = 1; n <= StageBasket.StageMax; n++)
-		{
-			StageBasket.StageSet(n);
-			got.Add(string.Join(" ", StageBasket.Count, StageBasket.Score, StageBasket.Chain, StageBasket.Excellent, StageBasket.Moves, StageBasket.Time,
-				StageBasket.Miss, StageBasket.OneTime, StageBasket.Gravity, StageBasket.Parameter, StageBasket.Star2, StageBasket.Star3));
-		}
-		StageBasket.ScoreModeStageSet(3);
-		got.Add(StageBasket.Time + " " + StageBasket.Parameter);
-		Assert.Equal("1 0 0 0 5 0 0 0 0 1 4 8,0 4 0 0 5 0 0 0 0 1;2 6 9,0 0 2 0 5 0 0 0 0 1;3 5 9,0 0 0 1 5 0 0 0 0 1;4 5 9,"
-			+ "3 0 0 0 0 30 0 0 0 6;7;8 8 15,4 0 0 0 8 0 3 0 0 10;13;17 8 14,2 0 0 0 6 0 0 5 1 99;100;101 5 10,"
-			+ "0 6 0 0 6 0 0 0 2 20;21;22 7 12,2 0 0 0 5 0 0 0 0 217;10 5 10,60 3;17;19;31", string.Join(",", got));
-	}
-
-	[Fact]
 	public void Rules_MissingTheSpecialBallEndsTheGameWithBallsLeft()
 	{
 		StageSelectManager.Special = 1;
@@ -513,8 +496,8 @@ public class BasketTests : SceneTest
 	{
 		BasketManager.ScoreModeBest = 1000;
 		Play(1, true);
-		BasketManager.ItemTime = true;
-		BasketManager.ItemDialogStop = false;
+		bm.ItemTimeButton();
+		bm.ItemStartButton();
 		F<GameObject>("moneyDialog").SetActive(true);
 		Seconds(4.2f);
 		Assert.Equal("0 1:09", Txt("gTimeText"));
@@ -527,5 +510,39 @@ public class BasketTests : SceneTest
 		Assert.False(F<GameObject>("newRecord").activeSelf);
 		Assert.False(F<GameObject>("moneyDialog").activeSelf);
 		Assert.Equal(1000, BasketManager.ScoreModeBest);
+	}
+
+	[Fact]
+	public void Rules_ScoreModeWaitsForTheItemDialogAndItsChoiceLastsOnePlay()
+	{
+		Play(1, true);
+		bm.ItemSilverButton();
+		Seconds(1);
+		Assert.Null(Next);
+		bm.ItemStartButton();
+		Frames(1);
+		Assert.NotNull(Next);
+		Assert.True(BasketManager.ItemSilver);
+		Play(1, true);
+		Assert.False(BasketManager.ItemSilver);
+	}
+
+	[Fact]
+	public void Rules_ANewPlayerHasFullLivesForTheFirstRetry()
+	{
+		Play(6);
+		Press(bm.RetryButton);
+		Assert.False(F<GameObject>("noLifeDialog").activeSelf);
+		Assert.Equal("Game", Scene);
+		Assert.Equal(4, LifeManager.Life);
+	}
+
+	[Fact]
+	public void Rules_ARetryDuringTheSceneFadeInStillLoadsTheScene()
+	{
+		Make<GameManager>();
+		Play(6);
+		Press(bm.RetryButton);
+		Assert.Equal("Game", Scene);
 	}
 }

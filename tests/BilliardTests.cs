@@ -1,4 +1,4 @@
-// Billiard mode (issue 4, jobs C1-C10): the test stands in for the scene, a board lying flat
+// Billiard mode (jobs C1-C10): the test stands in for the scene, a board lying flat
 // (1 px = 1/128 unit, map cell 61 px) under a camera looking down, and plays as a player does.
 using System;
 using System.Collections.Generic;
@@ -358,6 +358,7 @@ public class BilliardTests : SceneTest
 	public void C7PauseAndOutOfLivesRefillBy200CoinsThenRetry()
 	{
 		Play(3);
+		LifeManager.Life = 0;
 		m.PauseButton();
 		Assert.True(On("pauseDialog"));
 		Assert.Equal(0, Time.timeScale);
@@ -386,6 +387,7 @@ public class BilliardTests : SceneTest
 	public void C7WithNoAppLovinAdReadyUnityAdsRefillALife()
 	{
 		Play(3);
+		LifeManager.Life = 0;
 		Shot(); Shot(); Shot();
 		m.ContinueYesButton();	// its AppLovin ad is used up, none loaded since
 		m.RetryButton();
@@ -401,6 +403,7 @@ public class BilliardTests : SceneTest
 	public void C7AdRefillsALifeAndNextTitleStageLoadTheirScenes()
 	{
 		Play(3);
+		LifeManager.Life = 0;
 		m.RetryButton();
 		m.LifeRecoverButton();
 		Frames(3);

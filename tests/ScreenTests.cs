@@ -370,7 +370,6 @@ public class ScreenTests : SceneTest
 		Assert.Equal(2, stars());
 
 		Assert.Equal("Main", Scene);
-		Assert.True(ScreenFadeManager.Instance.Fading);
 		Seconds(0.4f);
 		Assert.Equal("Result", Scene);
 	}

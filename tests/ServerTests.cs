@@ -157,4 +157,20 @@ public class ServerTests : SceneTest
 		Assert.Equal(new[] { "common True", "history True", "ranking True" }, calls.OrderBy(c => c));
 		Assert.Equal(0, PlayerPrefs.GetInt(RewardFirstThrow.UserInsertInstallInfoKey));
 	}
+
+	[Fact]
+	public void ARequestThatTimesOutEndsAsAFailedOne()
+	{
+		// a loopback listener that takes the connection and never answers
+		var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		silent.Start();
+		Environment.SetEnvironmentVariable(JsonManager.ServerSetting, "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
+		var calls = new List<string>();
+		RankingService.UpdateName("x", jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"));
+		for (int i = 0; i < 1500 && calls.Count < 2; i++) { Thread.Sleep(10); Frames(1); }
+		silent.Stop();
+		Assert.Equal(new[] { "failure", "finally" }, calls);
+		Frames(1);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<JsonOperation>());
+	}
 }

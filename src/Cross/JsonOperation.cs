@@ -1,8 +1,9 @@
 /*
  * One POST request. Start sends it once (Unity also calls Start as a message; the second call does
  * nothing). When the reply has arrived, Update, on the main thread, calls success (HTTP 200) or
- * failure, then finally, each only when not null, and removes the component. GetJson parses the
- * reply text with LitJson; a failed request has no reply and gives null.
+ * failure (an error or a time-out), then finally, each only when not null, and removes the
+ * component. GetJson parses the reply text with LitJson; a failed request has no reply and gives
+ * null.
  */
 using System;
 using System.Collections.Generic;
@@ -26,7 +27,6 @@ namespace Cross {
 		private Action<JsonOperation> @finally;
 		private Task<HttpResponseMessage> request;
 
-		public string Url { get { return url; } }
 		public string Text { get; private set; }
 		public string Error { get; private set; }
 
@@ -51,7 +51,7 @@ namespace Cross {
 			if (request.Status == TaskStatus.RanToCompletion && request.Result.IsSuccessStatusCode) {
 				Text = request.Result.Content.ReadAsStringAsync().Result;
 			} else {
-				Error = request.Exception != null ? request.Exception.GetBaseException().Message : request.Result.StatusCode.ToString();
+				Error = request.Exception != null ? request.Exception.GetBaseException().Message : request.IsCanceled ? "Timeout" : request.Result.StatusCode.ToString();
 			}
 			request = null;
 			url = null;
