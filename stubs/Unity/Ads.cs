@@ -54,11 +54,10 @@ namespace Cross.Android.Ad
 	public class AdController : MonoBehaviour
 	{
 		public string Status { get; private set; }
-		public bool Loaded { get; private set; }
 
 		void Start() { Status = "started"; }
 
-		protected virtual void OnEnable() { Loaded = true; }
+		protected virtual void OnEnable() { }
 
 		public virtual void Play() { Play(true, true, null, null, null, null, null); }
 

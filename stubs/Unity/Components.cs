@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -36,11 +34,6 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			velocity += transform.rotation * force * (Time.fixedDeltaTime / mass);
-		}
-		public void AddForce(Vector3 force)
-		{
-			if (isKinematic) return;
-			velocity += force * (Time.fixedDeltaTime / mass);
 		}
 
 		internal void Step(float dt)
@@ -75,26 +68,19 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center;
-		public Vector3 size = Vector3.one;
 		internal override void CopyFrom(Component source, Func<object, object> remap)
 		{
 			base.CopyFrom(source, remap);
-			center = ((BoxCollider)source).center; size = ((BoxCollider)source).size;
+			center = ((BoxCollider)source).center;
 		}
 	}
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-	}
+	public class SphereCollider : Collider { }
 
 	/// A contact as the host reports it: the other body's GameObject.
 	public class Collision
 	{
 		public Collision(GameObject other) { gameObject = other; }
 		public GameObject gameObject { get; private set; }
-		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
 	}
 
 	// ---- rendering ----
@@ -121,20 +107,13 @@ namespace UnityEngine
 	}
 	public class LineRenderer : Renderer
 	{
-		// a growing store: the scene's renderers hold as many positions as their code sets
-		public readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
-		public void SetPosition(int index, Vector3 position)
-		{
-			while (positions.Count <= index) positions.Add(Vector3.zero);
-			positions[index] = position;
-		}
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	/// A camera over a fixed screen of 720 x 1280 pixels: a screen point maps linearly onto the
@@ -142,16 +121,10 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public const float PixelsPerUnit = 128f;
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			Vector3 local = new Vector3((p.x - Screen.width / 2f) / PixelsPerUnit, (p.y - Screen.height / 2f) / PixelsPerUnit, p.z);
 			return transform.position + transform.rotation * local;
-		}
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			return new Vector3(local.x * PixelsPerUnit + Screen.width / 2f, local.y * PixelsPerUnit + Screen.height / 2f, local.z);
 		}
 	}
 
@@ -189,11 +162,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
-		public bool isPlaying { get; private set; }
 		public readonly List<AudioClip> oneShots = new List<AudioClip>();
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		static void Frame()
 		{
-			Time.frameCount++;
 			Time.deltaTime = 1f / 60f * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (Action a in nextFrame.ToList()) { nextFrame.Remove(a); a(); }
@@ -50,12 +49,6 @@ namespace UnityEngine
 
 			List<MonoBehaviour> running = Running().Where(m => m.started).ToList();
 			foreach (MonoBehaviour m in running) if (Live(m)) Engine.Call(m, "Update", null);
-			foreach (MonoBehaviour m in running)
-				foreach (var inv in m.invokes.Where(i => i.Key <= Time.time).ToList())
-				{
-					m.invokes.Remove(inv);
-					if (!m.destroyed) Engine.Call(m, inv.Value, null);
-				}
 			foreach (Animator a in Engine.AllComponents().OfType<Animator>()) a.Advance(Time.deltaTime);
 			foreach (MonoBehaviour m in running) if (Live(m)) Engine.Call(m, "LateUpdate", null);
 			Engine.EndOfFrame();
@@ -71,14 +64,12 @@ namespace UnityEngine
 		{
 			Input.position = position;
 			Input.buttonsDown.Add(0);
-			Input.buttonsHeld.Add(0);
 		}
 		/// Releases the left button at a position in the next frame.
 		public static void MouseUp(Vector3 position)
 		{
 			Input.position = position;
 			Input.buttonsUp.Add(0);
-			Input.buttonsHeld.Remove(0);
 		}
 		/// Presses a key in the next frame.
 		public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); }
@@ -105,14 +96,12 @@ namespace UnityEngine
 			nextFrame.Clear();
 			Time.time = 0;
 			Time.timeScale = 1;
-			Time.frameCount = 0;
 			Time.deltaTime = 0;
 			Physics.gravity = new Vector3(0, -9.81f, 0);
 			PlayerPrefs.DeleteAll();
 			Input.position = Vector3.zero;
 			Input.buttonsDown.Clear();
 			Input.buttonsUp.Clear();
-			Input.buttonsHeld.Clear();
 			Input.keysDown.Clear();
 			Application.openedUrls.Clear();
 			AppLovin.Reset();

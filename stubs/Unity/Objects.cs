@@ -11,13 +11,9 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public class Object
 	{
@@ -38,23 +34,8 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			T clone = (T)Engine.Clone(original, null);
-			Engine.GameObjectOf(clone).transform.SetParent(parent, false);
-			return clone;
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T clone = (T)Engine.Clone(original, null);
-			Transform t = Engine.GameObjectOf(clone).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return clone;
-		}
-		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
+		public static void Destroy(Object obj) { if (obj) Engine.destroys.Add(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = Engine.GameObjectOf(obj);
@@ -72,7 +53,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool keep;
 		[NonSerialized] bool active = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -95,7 +75,6 @@ namespace UnityEngine
 		{
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -120,17 +99,6 @@ namespace UnityEngine
 		public Component AddComponent(Type type) { return AddComponentInternal(type, true); }
 		public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-		public T GetComponentInChildren<T>()
-		{
-			T own = GetComponent<T>();
-			if (own != null) return own;
-			foreach (Transform child in transform)
-			{
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -161,9 +129,7 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return owner.tag == t; }
 		/// Copies engine state from a component of the same type (Instantiate).
 		internal virtual void CopyFrom(Component source, Func<object, object> remap) { }
 	}
@@ -183,15 +149,11 @@ namespace UnityEngine
 			}
 		}
 		internal virtual void OnEnabledChanged() { }
-		public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken, started;
-		[NonSerialized] internal readonly List<KeyValuePair<float, string>> invokes = new List<KeyValuePair<float, string>>();
-		public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName)); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -204,10 +166,7 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -262,25 +221,13 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space space)
-		{
-			if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
-		public void Translate(Vector3 v) { position += rotation * v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
-		public void LookAt(Vector3 target, Vector3 worldUp)
+		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+		public void LookAt(Vector3 target)
 		{
 			Vector3 d = target - position;
-			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		internal override void CopyFrom(Component source, Func<object, object> remap)
 		{
@@ -294,7 +241,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta;
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		internal override void CopyFrom(Component source, Func<object, object> remap)
 		{
 			base.CopyFrom(source, remap);
@@ -306,7 +252,7 @@ namespace UnityEngine
 	internal static class Engine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly List<KeyValuePair<float, Object>> destroys = new List<KeyValuePair<float, Object>>();
+		internal static readonly List<Object> destroys = new List<Object>();
 		internal static string pendingScene;
 		internal static string activeScene = "Main";
 		internal static float fixedAccumulator;
@@ -383,11 +329,6 @@ namespace UnityEngine
 				if (child.gameObject.activeSelf) Deactivate(child.gameObject);
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay)
-		{
-			destroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
-		}
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
@@ -423,10 +364,10 @@ namespace UnityEngine
 		/// Runs the due destroys and a pending scene load: the end of a frame.
 		internal static void EndOfFrame()
 		{
-			foreach (var d in destroys.Where(d => d.Key <= Time.time).ToList())
+			foreach (Object d in destroys.ToList())
 			{
 				destroys.Remove(d);
-				DestroyNow(d.Value);
+				DestroyNow(d);
 			}
 			if (pendingScene != null)
 			{
@@ -440,7 +381,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			GameObject source = GameObjectOf(original);
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -474,7 +415,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(source.name, source.transform.GetType());
 			go.SetActiveSilently(false);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			foreach (Component c in source.components.Skip(1))

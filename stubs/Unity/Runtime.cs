@@ -13,20 +13,18 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get; internal set; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
 		internal static Vector3 position;
-		internal static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>(), buttonsHeld = new HashSet<int>();
+		internal static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get { return position; } }
 		public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
-		public static bool GetMouseButton(int button) { return buttonsHeld.Contains(button); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 	}
 
@@ -39,32 +37,26 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
 	}
 
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
-	public enum RuntimePlatform { Android = 11 }
+	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
 		public static readonly List<string> openedUrls = new List<string>();
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage
 		{
 			get { return CultureInfo.CurrentCulture.TwoLetterISOLanguageName == "ja" ? SystemLanguage.Japanese : SystemLanguage.English; }
 		}
-		public static string loadedLevelName { get { return Engine.activeScene; } }
 		public static void LoadLevel(string name) { Engine.pendingScene = name; }
 		public static void OpenURL(string url)
 		{
 			openedUrls.Add(url);
 			Console.WriteLine("OpenURL: " + url);
 		}
-		public static void Quit() { Console.WriteLine("Quit"); }
 	}
 
 	public static class QualitySettings
@@ -88,7 +80,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 

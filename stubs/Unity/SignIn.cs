@@ -8,7 +8,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -46,7 +45,6 @@ namespace GooglePlayGames
 		}
 
 		public ILocalUser localUser { get { return this; } }
-		public bool authenticated { get { return false; } }
 		public void Authenticate(Action<bool> callback) { callback(false); }
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
