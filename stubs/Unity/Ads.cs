@@ -1,7 +1,6 @@
 // Stand-ins for the ad services (AppLovin rewarded ads, Unity Ads, the native interstitial
 // controller): they show nothing. A rewarded ad that was loaded is granted on a later frame.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

@@ -1,7 +1,6 @@
 // Stand-ins for the Android device services (native dialog, resources, package data, analytics):
-// the dialog keeps what it shows, and the host presses its buttons.
+// the dialog keeps what it shows, and the host presses its buttons; analytics sends nothing.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Cross.Android
@@ -44,7 +43,6 @@ namespace Cross.Android
 		[Serializable]
 		public class Paramater
 		{
-			public int Icon;
 			public string Title;
 			public string Message;
 			public Button Positive, Neutral, Negative;
@@ -52,22 +50,20 @@ namespace Cross.Android
 			public Paramater() { }
 			public Paramater(int icon, string title, string message, Button positive, Button neutral, Button negative)
 			{
-				Icon = icon; Title = title; Message = message;
+				Title = title; Message = message;
 				Positive = positive; Neutral = neutral; Negative = negative;
 			}
 
 			[Serializable]
 			public class Button
 			{
-				public string Text;
 				public GameObject GameObject;
 				public string Method;
 				public string Argument;
 
-				public Button() { }
 				public Button(string text, GameObject gameObject, string method, string argument)
 				{
-					Text = text; GameObject = gameObject; Method = method; Argument = argument;
+					GameObject = gameObject; Method = method; Argument = argument;
 				}
 			}
 		}
@@ -78,8 +74,6 @@ namespace Cross.Android.Analytics
 {
 	public static class AnalyticsManager
 	{
-		/// Screen names sent, in order.
-		public static readonly List<string> Screens = new List<string>();
-		public static void SendScreenView(string name) { Screens.Add(name); }
+		public static void SendScreenView(string name) { }
 	}
 }

@@ -107,7 +107,6 @@ namespace UnityEngine
 			AppLovin.Reset();
 			Social.Active = null;
 			Cross.Android.AlertDialog.Current = null;
-			Cross.Android.Analytics.AnalyticsManager.Screens.Clear();
 		}
 	}
 

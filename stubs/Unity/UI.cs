@@ -56,7 +56,6 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
 	{
-		public Vector2 position;
 	}
 
 	public interface IPointerDownHandler
