@@ -25,6 +25,7 @@ public class BallAll : MonoBehaviour {
 
     void FixedUpdate ()
     {
+        count++;
         if (!BilliardManager.ScoreMode)
         {
             if (rigidBody.velocity.magnitude > maxSpeed)

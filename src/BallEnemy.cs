@@ -342,7 +342,7 @@ public class BallEnemy : MonoBehaviour
 		tempGamebObject.transform.SetParent(waterEffect.transform.parent);
 		tempGamebObject.transform.localScale = waterEffect.transform.localScale;
 		tempGamebObject.transform.eulerAngles = waterEffect.transform.eulerAngles;
-		tempGamebObject.transform.position = new Vector3(transform.position.x, transform.position.y, RightLimit);
+		tempGamebObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 		tempGamebObject.gameObject.SetActive(true);
 	}
 

@@ -2404,7 +2404,7 @@ public class BasketManager : MonoBehaviour
 	public void LifePlus(UnityEngine.Advertisements.ShowResult s)
 	{
 
-		if(LifeManager.Life < 5)
+		if(s == UnityEngine.Advertisements.ShowResult.Finished && LifeManager.Life < 5)
 		{
 			LifeManager.Life ++;
 		}
@@ -2679,6 +2679,10 @@ public class BasketManager : MonoBehaviour
 			{
 				int random = Random.Range(0,rateBallList.Count);
 				StageShoot.BallType = rateBallList[random];
+			}
+			else
+			{
+				StageShoot.BallType = (int)Ball.BallType.Normal;
 			}
 
 		}

@@ -1335,7 +1335,7 @@ public partial class BilliardManager : MonoBehaviour
                             {
                                 // 一定数以上ある場合は削除の準備をする
                                 int count = 0;
-                                for (int i = ballEnemyList.Count - 1, iz = 0; i > iz; i--)
+                                for (int i = ballEnemyList.Count - 1, iz = 0; i >= iz; i--)
                                 {
                                     if (ballEnemyList[i] != null && !ballEnemyList[i].deleteFlg)
                                     {
@@ -1698,6 +1698,19 @@ public partial class BilliardManager : MonoBehaviour
             case 6:
                 ballMotionList = ballMotionCharacter6List;
                 scoreModeScoreRate = 1.13f;
+                break;
+            // 7～9 は 6 までの刻み (+0.03) を延ばした倍率
+            case 7:
+                ballMotionList = ballMotionCharacter7List;
+                scoreModeScoreRate = 1.16f;
+                break;
+            case 8:
+                ballMotionList = ballMotionCharacter8List;
+                scoreModeScoreRate = 1.19f;
+                break;
+            case 9:
+                ballMotionList = ballMotionCharacter9List;
+                scoreModeScoreRate = 1.22f;
                 break;
         }
 
@@ -3056,7 +3069,7 @@ public partial class BilliardManager : MonoBehaviour
         }
 
         // 登場時に行う特殊メダル設定
-        if (BallChangeManager.SelectBall == 5 || BallChangeManager.SelectBall == 6)
+        if (BallChangeManager.SelectBall == 5 || BallChangeManager.SelectBall == 6 || BallChangeManager.SelectBall == 9)
         {
             // 金銀のドロップを含んでいない個体
             if (type != 4 && type != 5)
@@ -3615,6 +3628,8 @@ public partial class BilliardManager : MonoBehaviour
 
     public void LifePlus(ShowResult s)
     {
+        if (s != ShowResult.Finished) return;
+
         if (LifeManager.Life < 5)
         {
             LifeManager.Life++;
@@ -3628,7 +3643,8 @@ public partial class BilliardManager : MonoBehaviour
     {
         if (ev.Contains("REWARDAPPROVEDINFO"))
         {
-            LifePlus(ShowResult.Finished);
+            if (continueFlg) ContinueSelect(ShowResult.Finished);
+            else LifePlus(ShowResult.Finished);
         }
         else if (ev.Contains("HIDDENREWARDED"))
         {
@@ -3682,7 +3698,7 @@ public partial class BilliardManager : MonoBehaviour
         if (AppLovin.IsIncentInterstitialReady())
         {
             AppLovin.ShowRewardedInterstitial();
-            ContinueSelect(ShowResult.Finished);
+            AppLovin.SetUnityAdListener("# BilliardManager");
         }
         else
         {

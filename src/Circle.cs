@@ -127,14 +127,14 @@ public class Circle : MonoBehaviour
 			a = transform.eulerAngles.z;
 			transform.Rotate (Vector3.forward * Time.deltaTime * timeCorrect * rotateSpeed * rotateVec * fast);
 			b = transform.eulerAngles.z;
-			range += Mathf.Abs(a-b);
+			range += Mathf.Abs(Mathf.DeltaAngle(a, b));
 		}
 	}
 	
 	public void Slowly(float angle) {
 		// The angle is measured from where the last switch happened instead of being accumulated;
 		// the speed alternates between 1.2 and 0.8 times the base rate.
-		if (Mathf.Abs(prevAnglesZ - transform.eulerAngles.z) >= angle ){
+		if (Mathf.Abs(Mathf.DeltaAngle(prevAnglesZ, transform.eulerAngles.z)) >= angle ){
 			if (accelPoint == 0) {
 				accelPoint = 1;
 			}else {
@@ -172,7 +172,7 @@ public class Circle : MonoBehaviour
 			transform.Rotate (Vector3.forward * Time.deltaTime * timeCorrect * rotateSpeed * rotateVec * accel);
 		}
 		b = transform.eulerAngles.z;
-		range += Mathf.Abs(a-b);
+		range += Mathf.Abs(Mathf.DeltaAngle(a, b));
 	}
 	
 	private void Back() {

@@ -509,7 +509,7 @@ public class CircleManager : MonoBehaviour
         // 線用オブジェクトがどこに配置されるか / ラインはどの角度で配置されるか，わかっていないので（手動で調整するのが面倒）， 360° 回して調べる
         for (int i = 1; i <= 361; i++)
         {
-            circleClone.lineParent.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, circleClone.lineParent.transform.localRotation.z + i));
+            circleClone.lineParent.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, i));
 
             // 回転して調べるので，無駄なtargetDummyを削除
             GameObject tmpDummy = Instantiate(circleClone.targetDummy);
@@ -530,7 +530,7 @@ public class CircleManager : MonoBehaviour
         {
             rotate -= step;
 
-            circleClone.targetDummyParent.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, circleClone.targetDummyParent.transform.localRotation.z + rotate));
+            circleClone.targetDummyParent.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, rotate));
             GameObject tmpDummy = Instantiate(circleClone.targetDummy);
 
             tmpDummy.transform.SetParent(circleClone.dummyNewParent.transform, true);

@@ -243,12 +243,12 @@ public class Gimmick : MonoBehaviour
             }
 
 
-            if (2 >= hitPoint)
+            if (2 == hitPoint)
             {
                 GenerateBreakSmallEffect();
                 image.sprite = wallHP2Sprite;
             }
-            if (1 >= hitPoint)
+            if (1 == hitPoint)
             {
                 GenerateBreakSmallEffect();
                 image.sprite = wallHP1Sprite;
@@ -287,12 +287,12 @@ public class Gimmick : MonoBehaviour
                 }
 
 
-                if (2 >= hitPoint)
+                if (2 == hitPoint)
                 {
                     GenerateBreakSmallEffect();
                     image.sprite = wallHP2Sprite;
                 }
-                if (1 >= hitPoint)
+                if (1 == hitPoint)
                 {
                     GenerateBreakSmallEffect();
                     image.sprite = wallHP1Sprite;

@@ -1,8 +1,8 @@
 /*
  * Keeps the per-session login seconds, the play count and a daily best in PlayerPrefs. On Start it
  * records today's date on first run, clears DailyBest when the calendar day has moved forward, and
- * then zeroes the session counters. After that, each quit or pause adds the seconds since startup
- * to OneLoginSecond and saves.
+ * then zeroes the session counters. After that, each quit, pause or resume sets OneLoginSecond to
+ * the seconds since startup and saves. Its date keys are its own, apart from LoginBonusManager's.
  */
 using UnityEngine;
 using Cross.WebService;
@@ -15,9 +15,9 @@ public class LoginTimer : MonoBehaviour {
 	private const string OneLoginSecondSave = "OneLoginSecondSave";
 	public const string OnePlayCountSave = "OnePlayCountSave";
 	public const string DailyBestSave = "DailyBestSave";
-	private const string YearSave = "YearSave";
-	private const string MonthSave = "MonthSave";
-	private const string DaySave = "DaySave";
+	private const string YearSave = "LoginTimerYearSave";
+	private const string MonthSave = "LoginTimerMonthSave";
+	private const string DaySave = "LoginTimerDaySave";
 
 
 	/// <summary>
@@ -150,14 +150,14 @@ public class LoginTimer : MonoBehaviour {
 
 	//ゲームを閉じる時起動
 	void OnApplicationQuit(){
-		OneLoginSecond += Mathf.FloorToInt(time);
+		OneLoginSecond = Mathf.FloorToInt(time);
 		PlayerPrefs.Save();
 	}
 
 	//ゲームを中断&開始する時起動
 	void OnApplicationPause(bool pause){
-		// The pause flag is not checked, so both pausing and resuming add the floored seconds.
-		OneLoginSecond += Mathf.FloorToInt(time);
+		// The pause flag is not checked: pausing and resuming both set the floored seconds.
+		OneLoginSecond = Mathf.FloorToInt(time);
 		PlayerPrefs.Save();
 	}
 

@@ -158,6 +158,7 @@ public class RankingManager : MonoBehaviour {
 
 		RankingService.LoadRankingScore (
 			(Ranking m) => {
+				nowLoadingText.gameObject.SetActive (false);
 				if (m == null || m.list.Length == 0 || m.list [0] == null) {
 					return;
 				}

@@ -4,6 +4,7 @@
  * tells how many rows (circles) each stage has: CircleManager takes stage n's rows as the ones
  * after all rows of stages 1 to n-1, so stage n starts at row 1 + Range[1] + ... + Range[n-1].
  */
+using System.Globalization;
 using UnityEngine;
 
 public class StageCircle : MonoBehaviour
@@ -55,10 +56,10 @@ public class StageCircle : MonoBehaviour
 		Center = Resource[id * StageInt - (StageInt - 3)];
 		BallType = Resource[id * StageInt - (StageInt - 4)];
 		BallEffect = Resource[id * StageInt - (StageInt - 5)];
-		Size = float.Parse(Resource[id * StageInt - (StageInt - 6)]);
-		TiltX = float.Parse(Resource[id * StageInt - (StageInt - 7)]);
-		TiltZ = float.Parse(Resource[id * StageInt - (StageInt - 8)]);
-		Speed = float.Parse(Resource[id * StageInt - (StageInt - 9)]);
+		Size = float.Parse(Resource[id * StageInt - (StageInt - 6)], CultureInfo.InvariantCulture);
+		TiltX = float.Parse(Resource[id * StageInt - (StageInt - 7)], CultureInfo.InvariantCulture);
+		TiltZ = float.Parse(Resource[id * StageInt - (StageInt - 8)], CultureInfo.InvariantCulture);
+		Speed = float.Parse(Resource[id * StageInt - (StageInt - 9)], CultureInfo.InvariantCulture);
 		Direction = int.Parse(Resource[id * StageInt - (StageInt - 10)]);
 		Pattern = int.Parse(Resource[id * StageInt - (StageInt - 11)]);
 	}

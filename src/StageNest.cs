@@ -3,6 +3,7 @@
  * A target of a StageCircle row with BallType 6 (Nest) and BallEffect 10000 + id builds nest id.
  * Center must hold whole numbers, because NestGenerate reads it with int.Parse.
  */
+using System.Globalization;
 using UnityEngine;
 
 public class StageNest : MonoBehaviour
@@ -38,10 +39,10 @@ public class StageNest : MonoBehaviour
 		Center = Resource[id * StageInt - (StageInt - 2)];
 		BallType = Resource[id * StageInt - (StageInt - 3)];
 		BallEffect = Resource[id * StageInt - (StageInt - 4)];
-		Size = float.Parse(Resource[id * StageInt - (StageInt - 5)]);
-		TiltX = float.Parse(Resource[id * StageInt - (StageInt - 6)]);
-		TiltZ = float.Parse(Resource[id * StageInt - (StageInt - 7)]);
-		Speed = float.Parse(Resource[id * StageInt - (StageInt - 8)]);
+		Size = float.Parse(Resource[id * StageInt - (StageInt - 5)], CultureInfo.InvariantCulture);
+		TiltX = float.Parse(Resource[id * StageInt - (StageInt - 6)], CultureInfo.InvariantCulture);
+		TiltZ = float.Parse(Resource[id * StageInt - (StageInt - 7)], CultureInfo.InvariantCulture);
+		Speed = float.Parse(Resource[id * StageInt - (StageInt - 8)], CultureInfo.InvariantCulture);
 		Direction = int.Parse(Resource[id * StageInt - (StageInt - 9)]);
 		Pattern = int.Parse(Resource[id * StageInt - (StageInt - 10)]);
 	}

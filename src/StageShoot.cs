@@ -6,6 +6,7 @@
  * fields keep their defaults until one of the two setters runs, and each setter overwrites every
  * field the other wrote, so the last call decides what the stage uses.
  */
+using System.Globalization;
 using UnityEngine;
 
 public class StageShoot : MonoBehaviour
@@ -288,13 +289,13 @@ public class StageShoot : MonoBehaviour
 		Angle = int.Parse(Resource[id*StageInt - (StageInt -3)]);
 		// Stage 2: index 14 holds 4, which is parsed as 4.0f; fractional entries such as 2.6 in
 		// other rows are why this column needs the float parse.
-		Distance = float.Parse(Resource[id*StageInt - (StageInt -4)]);
+		Distance = float.Parse(Resource[id*StageInt - (StageInt -4)], CultureInfo.InvariantCulture);
 		// This column holds 22.5, 20, 15, 12.5 or 10 across the table, so it is parsed as a float
 		// as well.
-		Difficult = float.Parse(Resource[id*StageInt - (StageInt -5)]);
+		Difficult = float.Parse(Resource[id*StageInt - (StageInt -5)], CultureInfo.InvariantCulture);
 		BallType = int.Parse(Resource[id*StageInt - (StageInt -6)]);
 		Defense = int.Parse(Resource[id*StageInt - (StageInt -7)]);
-		DefenseSpeed = float.Parse(Resource[id*StageInt - (StageInt -8)]);
+		DefenseSpeed = float.Parse(Resource[id*StageInt - (StageInt -8)], CultureInfo.InvariantCulture);
 		Height = int.Parse(Resource[id*StageInt - (StageInt -9)]);
 		// With k equal to StageInt the offset is zero, so Repeat is the row's last entry at index
 		// id*10; stage 2 reads index 20, which holds 3.

@@ -20,6 +20,12 @@ public static class TransformExtensions
         else if (Vector2.right.Equals(forward)) {
             return 0;
         }
+        else if (Vector2.down.Equals(forward)) {
+            return -90;
+        }
+        else if (Vector2.left.Equals(forward)) {
+            return 180;
+        }
 
         return 0;
     }

@@ -68,7 +68,7 @@ public class BasketTests : SceneTest
 	[Fact]
 	public void B1_StartStageListsConditionsAndMakesTheFirstBallAtItsSpot()
 	{
-		Play(9);
+		InCulture("de-DE", () => Play(9));	// a comma locale reads the table's 3.5 all the same
 		Assert.Equal("クリア条件\n・2 回シュートを決める\n\n\nゲームオーバー条件\n・MOVESが0になる\n・SpecialBallをはずす\n", Txt("conditionText"));
 		Assert.Equal("Stage 9", Txt("gStageNumberText"));
 		Assert.Equal("Stage 9", Txt("cStageNumberText"));
@@ -544,5 +544,18 @@ public class BasketTests : SceneTest
 		Play(6);
 		Press(bm.RetryButton);
 		Assert.Equal("Game", Scene);
+	}
+
+	[Fact]
+	public void Rules_ScoreModeBonusBallComesOnlyAfterAChanceCombo()
+	{
+		Random.InitState(1);
+		Play(1, true);
+		bm.ItemStartButton();
+		Seconds(4.2f);
+		for (int i = 0; i < 3; i++) Goal();
+		Assert.Equal(Ball.BallType.Thrice, Next.Type);	// the 3rd in a row draws a ball
+		Goal();
+		Assert.Equal(Ball.BallType.Normal, Next.Type);	// the 4th draws none
 	}
 }

@@ -107,9 +107,9 @@ public class BilliardTests : SceneTest
 		var orders = Go("orders", m);
 		F<List<Image>>("orderImageList").AddRange(Enumerable.Range(0, 3).Select(i => Go("order" + i, orders.transform).AddComponent<Image>()));
 		F<List<Sprite>>("orderSpriteList").AddRange(Sprites(9));
-		for (int i = 1; i <= 6; i++) F<List<GameObject>>("ballMotionCharacter" + i + "List").AddRange(Gos(m, 4));
-		F<List<GameObject>>("characterList").AddRange(Gos(m, 6));
-		F<List<Sprite>>("ballDummySpriteList").AddRange(Sprites(6));
+		for (int i = 1; i <= 9; i++) F<List<GameObject>>("ballMotionCharacter" + i + "List").AddRange(Gos(m, 4));
+		F<List<GameObject>>("characterList").AddRange(Gos(m, 9));
+		F<List<Sprite>>("ballDummySpriteList").AddRange(Sprites(9));
 		F<List<Sprite>>("plusSpriteList").AddRange(Sprites(10));
 		foreach (int n in new[] { 1, 2, 4, 6, 7 }) F<List<GameObject>>("tutorialStage" + n + "List").AddRange(Gos(m, 3));
 		Frames(2);
@@ -256,6 +256,7 @@ public class BilliardTests : SceneTest
 		Assert.True(On("continueDialog"));
 		Assert.Equal(plus, Txt("continueIncentiveSubText") + Txt("continueIncentiveText"));
 		m.ContinueYesButton();
+		Frames(1);	// the ad's reward event
 		Assert.False(On("continueDialog"));
 		string more = plus.Substring(plus.Length - 1);
 		Assert.Equal(more, Txt(field));
@@ -322,6 +323,23 @@ public class BilliardTests : SceneTest
 		Assert.Equal(new[] { 10 + coins, final, 6, final }, new[] { ItemManager.Coin, BilliardManager.ScoreModeScoreBest, BilliardManager.ScoreModeNumBest, LoginTimer.DailyBest });
 		Assert.True(Arrived(sv => sv.Ranking.Any(r => r.score == final)));
 		Assert.True(Arrived(sv => Row(sv, "kind=5", "int04=" + final)));
+	}
+
+	[Fact]
+	public void C5CharacterEightShowsItsOwnMotionsAndRatesTheScore()
+	{
+		BallChangeManager.SelectBall = 8;
+		Play(1, true);
+		Assert.True(F<List<GameObject>>("ballMotionCharacter8List")[0].activeSelf);
+		Assert.True(F<List<GameObject>>("characterList")[7].activeSelf);
+		Seconds(2.5f);
+		var e = Enemies.Single();
+		Shot(0.4f, e.gameObject, 0);
+		Push(e, 0, 12);
+		Seconds(1.5f);
+		int score = int.Parse(Txt("scoreModeScoreText"));
+		Seconds(70);
+		Assert.True(score > 0 && BilliardManager.ScoreModeScoreBest == (int)(score * 1.19f));
 	}
 
 	[Fact]
@@ -482,6 +500,14 @@ public class BilliardTests : SceneTest
 		var stop = Go("stop", m, "Stop");
 		ball.SendMessage("OnCollisionEnter", new Collision(stop));
 		Assert.Equal(Vector3.zero, ball.rigidBody.velocity);
+		// a Light or Heavy surface changes the speed once a physics step, however many contacts
+		foreach (string surface in new[] { "Light", "Heavy" })
+		{
+			Frames(2);
+			ball.rigidBody.velocity = new Vector3(0, 0, 1);
+			for (int i = 0; i < 2; i++) ball.SendMessage("OnCollisionStay", new Collision(Go(surface, m, surface)));
+			Assert.Equal(surface == "Light" ? 1.02f : 0.99f, ball.rigidBody.velocity.z, 4);
+		}
 
 		var breakable = F<List<GoalWall>>("goalWallArray")[1];
 		breakable.SendMessage("OnCollisionEnter", new Collision(Enemies[0].gameObject));

@@ -169,8 +169,9 @@ public class CircleTests : SceneTest
 	[Fact]
 	public void D4_CirclesTurnByPatternAndTheBaseChildKeepsItsRotation()
 	{
-		// speed 1, direction, pattern: Normal, Normal reversed, Stop90, Slowly45, Accel180
-		var set = new[] { new[] { 0, 1 }, new[] { 1, 1 }, new[] { 0, 3 }, new[] { 0, 6 }, new[] { 0, 9 } };
+		// speed 1, direction, pattern: Normal, Normal reversed, Stop90, Slowly45, Accel180, and the
+		// last three reversed (they pass 0/360 at once)
+		var set = new[] { new[] { 0, 1 }, new[] { 1, 1 }, new[] { 0, 3 }, new[] { 0, 6 }, new[] { 0, 9 }, new[] { 1, 3 }, new[] { 1, 6 }, new[] { 1, 9 } };
 		var circles = set.Select(p => { var c = Make<Circle>(); c.Initialize(1, p[0], p[1], false, 0, 0); return c; }).ToList();
 		var child = new GameObject("base").AddComponent<CircleBaseChild>();
 		child.transform.SetParent(circles[0].transform, false);
@@ -187,6 +188,9 @@ public class CircleTests : SceneTest
 		Assert.Equal(new[] { "1*91", "0*29", "1*90", "0*29" }, Runs(d[2]).Take(4));
 		Assert.Equal(new[] { "1*46", "0.67*68", "1*45", "0.67*68" }, Runs(d[3]).Take(4));
 		Assert.Equal(new[] { "0.83*217", "1.67*108" }, Runs(d[4]).Take(2));
+		Assert.Equal(new[] { "-1*90", "0*29", "-1*91" }, Runs(d[5]).Take(3));
+		Assert.Equal(new[] { "-1*45", "-0.67*68" }, Runs(d[6]).Take(2));
+		Assert.Equal(new[] { "-0.83*217", "-1.67*108" }, Runs(d[7]).Take(2));
 		Assert.Equal(275, circles[0].transform.eulerAngles.z, 0.1f);
 		Assert.Equal(30, child.transform.eulerAngles.z, 0.01f);
 	}

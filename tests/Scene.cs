@@ -1,5 +1,6 @@
 // Test helpers: each test starts from a fresh engine stand-in and stands in for the scene.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -45,6 +46,13 @@ public abstract class SceneTest : IDisposable
 	protected static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+	}
+
+	protected static void InCulture(string name, Action action)
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(name);
+		try { action(); } finally { CultureInfo.CurrentCulture = old; }
 	}
 
 	protected static void Frames(int n) { EngineHost.RunFrames(n); }

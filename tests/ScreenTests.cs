@@ -2,7 +2,6 @@
 // engine starts or the public handler its button calls; the test stands in for the scene.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,13 +20,6 @@ public class ScreenTests : SceneTest
 {
 	// what the player sees
 	static bool On(object o, string name) { return Get<GameObject>(o, name).activeSelf; }
-
-	static void InCulture(string name, Action action)
-	{
-		CultureInfo old = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo(name);
-		try { action(); } finally { CultureInfo.CurrentCulture = old; }
-	}
 
 	// E2: the shop scene with balls 1..9, "ball n" priced n*100, rate 1 + n/2
 	static BallChangeManager Shop()
@@ -192,12 +184,14 @@ public class ScreenTests : SceneTest
 	static void SaveDate(DateTime d) { LoginTimer.Year = d.Year; LoginTimer.Month = d.Month; LoginTimer.Day = d.Day; }
 
 	[Fact]
-	public void LoginTimerClearsDailyBestOnALaterDayAndAddsPlayedSeconds()
+	public void LoginTimerClearsDailyBestOnALaterDayBesideTheLoginBonusAndCountsPlayedSecondsOnce()
 	{
 		SaveDate(DateTime.Today.AddDays(-40));
 		LoginTimer.DailyBest = 500;
 		LoginTimer.OneLoginSecond = 99;
 		LoginTimer.OnePlayCount = 4;
+		Launch(DateTime.Today.AddDays(-1), 1);	// the login bonus of the same launch keeps its own date
+		Assert.Equal(50, ItemManager.Coin);
 		var timer = Make<LoginTimer>();
 		Frames(1);
 		Assert.Equal(0, LoginTimer.DailyBest);
@@ -210,9 +204,9 @@ public class ScreenTests : SceneTest
 		Assert.Equal(2, LoginTimer.OneLoginSecond);
 		Seconds(1);
 		timer.gameObject.SendMessage("OnApplicationPause", false);
-		Assert.Equal(5, LoginTimer.OneLoginSecond);
+		Assert.Equal(3, LoginTimer.OneLoginSecond);
 		EngineHost.Quit();
-		Assert.Equal(8, LoginTimer.OneLoginSecond);
+		Assert.Equal(3, LoginTimer.OneLoginSecond);
 	}
 
 	[Fact]

@@ -81,6 +81,10 @@ public class ServerTests : SceneTest
 		stats.ServerScoreActive(null);
 		Settle();
 		Assert.Equal("Excellent : 3", Text(common, "excellentText"));
+		LoadCommonData all = null;
+		LoadCommonService.LoadLoadCommonAll(m => all = m);
+		Settle();
+		Assert.Equal(13, all.list.Single().shootAll);	// the shots of every player of the stage
 		Assert.Equal(new[] { "Your  75", "Your  50 %", "World  60", "World  34 %" }, shown.Select(f => Text(stats, f)));
 		Assert.True(shown.All(f => Get<Text>(stats, f).gameObject.activeSelf));
 		Assert.Equal("Success Rate", Text(stats, "FailureRateText"));

@@ -142,13 +142,14 @@ namespace GameServer {
 				Installs.Add(Fields(form));
 				return Success();
 			case "loadCommonData/loadHistoryCommonData":
-				var mine = Plays(form, true);
-				return List(mine.Count == 0 ? new object[0] : new object[] { new {
-					excellent = mine.Sum(h => Int(h, "int26")),
-					great = mine.Sum(h => Int(h, "int27")),
-					good = mine.Sum(h => Int(h, "int28")),
-					shoot = mine.Sum(h => Int(h, "int10")),
-					shootAll = mine.Sum(h => Int(h, "int11")) } });
+			case "loadCommonData/loadHistoryCommonAllData":
+				var rows = Plays(form, !path.EndsWith("AllData"));
+				return List(rows.Count == 0 ? new object[0] : new object[] { new {
+					excellent = rows.Sum(h => Int(h, "int26")),
+					great = rows.Sum(h => Int(h, "int27")),
+					good = rows.Sum(h => Int(h, "int28")),
+					shoot = rows.Sum(h => Int(h, "int10")),
+					shootAll = rows.Sum(h => Int(h, "int11")) } });
 			case "loadHistoryCommon/loadHistoryCommonUserData":
 			case "loadHistoryCommon/loadHistoryCommonAllData":
 				var plays = Plays(form, path.EndsWith("UserData"));

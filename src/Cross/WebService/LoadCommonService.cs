@@ -3,7 +3,8 @@
  * four-argument form, which builds a JsonManager request carrying generate_id and stageNum, starts
  * it and returns it. The typed-callback form wraps the caller's Action<LoadCommonData> in an
  * Action<JsonOperation> and passes it as the finally handler. The User and All families are built
- * the same way and send the same fields.
+ * the same way and send the same fields, the User one for the player's own data and the All one for
+ * every player's.
  */
 namespace Cross.WebService {
 	using System;
@@ -201,7 +202,7 @@ namespace Cross.WebService {
 			}
 			
 			//テーブルを開くためのコンポーネント生成
-			var componemt = JsonManager.Create("http://app5.game.example:8080/SlideChickenWeb/rest/loadCommonData/loadHistoryCommonData", success, failure, @finally,
+			var componemt = JsonManager.Create("http://app5.game.example:8080/SlideChickenWeb/rest/loadCommonData/loadHistoryCommonAllData", success, failure, @finally,
 			                                   "generate_id", Utility.GenerateId,
 			                                   "stageNum", BasketManager.StageNumber
 
