@@ -1,4 +1,4 @@
-// B1–B9: the basket mode played in the engine stand-in as a player drives it.
+// The basket mode played in the engine stand-in as a player drives it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -66,7 +66,7 @@ public class BasketTests : SceneTest
 	void Miss() { Flick(100, 500); Hit("Floor"); Seconds(0.6f); }
 
 	[Fact]
-	public void B1_StartStageListsConditionsAndMakesTheFirstBallAtItsSpot()
+	public void StartStageListsConditionsAndMakesTheFirstBallAtItsSpot()
 	{
 		InCulture("de-DE", () => Play(9));	// a comma locale reads the table's 3.5 all the same
 		Assert.Equal("クリア条件\n・2 回シュートを決める\n\n\nゲームオーバー条件\n・MOVESが0になる\n・SpecialBallをはずす\n", Txt("conditionText"));
@@ -83,7 +83,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B2_AFlickUpLaunchesTheBallAndAShortOneIsCancelled()
+	public void AFlickUpLaunchesTheBallAndAShortOneIsCancelled()
 	{
 		Play(6);
 		Flick(100, 130);
@@ -99,7 +99,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B3_GoalsScoreByContactAndComboAndAFloorContactIsAMiss()
+	public void GoalsScoreByContactAndComboAndAFloorContactIsAMiss()
 	{
 		Play(6);
 		Goal();
@@ -122,7 +122,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B4_ClearGivesMedalsStarsCoinsForNewMedalsLevelLifeAndBests()
+	public void ClearGivesMedalsStarsCoinsForNewMedalsLevelLifeAndBests()
 	{
 		var server = Server;
 		StageSelectManager.Level = 7;
@@ -151,7 +151,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B4_MissingTheConditionsIsGameOverWithTheUnmetTextsRed()
+	public void MissingTheConditionsIsGameOverWithTheUnmetTextsRed()
 	{
 		StageSelectManager.Level = 5;
 		Play(6);
@@ -167,7 +167,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B5_ScoreModeRunsTheClockWithComboAndBallBonusAndPaysCoins()
+	public void ScoreModeRunsTheClockWithComboAndBallBonusAndPaysCoins()
 	{
 		Random.InitState(3);
 		BallChangeManager.SelectBall = 12;
@@ -206,7 +206,7 @@ public class BasketTests : SceneTest
 	void Press(System.Action button) { button(); Seconds(0.5f); }
 
 	[Fact]
-	public void B6_PauseFreezesThePlayAndTheButtonsLeaveAfterTheFade()
+	public void PauseFreezesThePlayAndTheButtonsLeaveAfterTheFade()
 	{
 		Play(6);
 		Flick(100, 500);
@@ -252,7 +252,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B7_AdsGiveLivesAndAContinueGivesTheNextPlayOneMore()
+	public void AdsGiveLivesAndAContinueGivesTheNextPlayOneMore()
 	{
 		Play(6);
 		Make<UnityAdsStageButton>("UnityAdsStageButton");
@@ -284,7 +284,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B8_TutorialsWalkShotByShotAndAreRecordedDone()
+	public void TutorialsWalkShotByShotAndAreRecordedDone()
 	{
 		Play(1);
 		var steps = F<List<GameObject>>("tutorialStage1List");
@@ -322,7 +322,7 @@ public class BasketTests : SceneTest
 	}
 
 	[Fact]
-	public void B9_CameraSupportAndGravityButtonsChangeWhatTheyName()
+	public void CameraSupportAndGravityButtonsChangeWhatTheyName()
 	{
 		Play(6);
 		Transform cam = F<Camera>("mainCamera").transform, parent = F<GameObject>("cameraParent").transform;

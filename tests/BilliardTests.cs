@@ -1,4 +1,4 @@
-// Billiard mode (jobs C1-C10): the test stands in for the scene, a board lying flat
+// Billiard mode: the test stands in for the scene, a board lying flat
 // (1 px = 1/128 unit, map cell 61 px) under a camera looking down, and plays as a player does.
 using System;
 using System.Collections.Generic;
@@ -137,7 +137,7 @@ public class BilliardTests : SceneTest
 	static void Push(Component c, float vx, float vz = 0) { c.GetComponent<Rigidbody>().velocity = new Vector3(vx, 0, vz); }
 
 	[Fact]
-	public void C1StartPlacesTheMapGoalsOrderTextsAndCharacter()
+	public void StartPlacesTheMapGoalsOrderTextsAndCharacter()
 	{
 		BallChangeManager.SelectBall = 3;
 		Play(9);
@@ -165,7 +165,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C2FlickSendsTheBallCostsAMoveAndAMissWhenNothingIsTouched()
+	public void FlickSendsTheBallCostsAMoveAndAMissWhenNothingIsTouched()
 	{
 		Play(3);
 		Shot(0.2f);
@@ -180,7 +180,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C3EnemiesSinkInOrderDeathComesBackAndAFallenBallIsPlacedFreely()
+	public void EnemiesSinkInOrderDeathComesBackAndAFallenBallIsPlacedFreely()
 	{
 		Play(9);
 		var death = Enemies.Single(e => e.enemyType == BallEnemy.Type.Death);
@@ -215,7 +215,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C4ClearGivesStarsCoinsLevelLifeNextStageHistoryThenResult()
+	public void ClearGivesStarsCoinsLevelLifeNextStageHistoryThenResult()
 	{
 		_ = Server;	// started before the game sends
 		StageSelectManager.TutorialRecord(1, 1);
@@ -248,7 +248,7 @@ public class BilliardTests : SceneTest
 	[Theory]
 	[InlineData(3, 3, "missText", "MISS+1", "ミス")]
 	[InlineData(1, 5, "movesText", "MOVES+3", "手数")]
-	public void C4MissesOrMovesRunOutContinueGivesMoreOnceThenGameOver(int stage, int shots, string field, string plus, string what)
+	public void MissesOrMovesRunOutContinueGivesMoreOnceThenGameOver(int stage, int shots, string field, string plus, string what)
 	{
 		StageSelectManager.TutorialRecord(1, 1);
 		Play(stage);
@@ -269,7 +269,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C4NoGameOverWhileAnEnemyStillRollsAndContinueNoEndsTheGame()
+	public void NoGameOverWhileAnEnemyStillRollsAndContinueNoEndsTheGame()
 	{
 		StageSelectManager.TutorialRecord(1, 1);
 		Play(1);
@@ -289,7 +289,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C5ScoreModeClockPointsFeverAndResult()
+	public void ScoreModeClockPointsFeverAndResult()
 	{
 		_ = Server;	// started before the game sends
 		UnityEngine.Random.InitState(1);
@@ -326,7 +326,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C5CharacterEightShowsItsOwnMotionsAndRatesTheScore()
+	public void CharacterEightShowsItsOwnMotionsAndRatesTheScore()
 	{
 		BallChangeManager.SelectBall = 8;
 		Play(1, true);
@@ -343,7 +343,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C6ItemsArePaidWithCoinsOrOpenTheShop()
+	public void ItemsArePaidWithCoinsOrOpenTheShop()
 	{
 		Play(3);
 		m.ItemButton(1);
@@ -373,7 +373,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C7PauseAndOutOfLivesRefillBy200CoinsThenRetry()
+	public void PauseAndOutOfLivesRefillBy200CoinsThenRetry()
 	{
 		Play(3);
 		LifeManager.Life = 0;
@@ -402,7 +402,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C7WithNoAppLovinAdReadyUnityAdsRefillALife()
+	public void WithNoAppLovinAdReadyUnityAdsRefillALife()
 	{
 		Play(3);
 		LifeManager.Life = 0;
@@ -418,7 +418,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C7AdRefillsALifeAndNextTitleStageLoadTheirScenes()
+	public void AdRefillsALifeAndNextTitleStageLoadTheirScenes()
 	{
 		Play(3);
 		LifeManager.Life = 0;
@@ -445,7 +445,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C8BarriersLoseHitPointsOnlyDuringAShotAndBreak()
+	public void BarriersLoseHitPointsOnlyDuringAShotAndBreak()
 	{
 		Play(3);
 		var wall = Gimmicks(Gimmick.CategoryType.Barrier2)[0];
@@ -471,7 +471,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C8FloorsWarpsFlashAndGoalWallsMoveTheBall()
+	public void FloorsWarpsFlashAndGoalWallsMoveTheBall()
 	{
 		Play(9);
 		var flash = Gimmicks(Gimmick.CategoryType.Flash)[0];
@@ -517,7 +517,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C8MovingGoalWallTurnsAtItsLimit()
+	public void MovingGoalWallTurnsAtItsLimit()
 	{
 		Play(8);
 		var walls = F<List<GoalWall>>("goalWallArray");
@@ -531,7 +531,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C9TutorialStepsIsRecordedAndSkippedOnReplay()
+	public void TutorialStepsIsRecordedAndSkippedOnReplay()
 	{
 		LifeManager.Life = 1;
 		Play(1);
@@ -551,7 +551,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C10RateDialogAtTheFifthPlayPositiveOpensTheStoreAndGives300Coins()
+	public void RateDialogAtTheFifthPlayPositiveOpensTheStoreAndGives300Coins()
 	{
 		Play(1);
 		AnimationEndDialog.AppRateCount = 5;
@@ -571,7 +571,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C5ScoreModeAfterAnOrderedStageScoresEveryCat()
+	public void ScoreModeAfterAnOrderedStageScoresEveryCat()
 	{
 		Play(9);
 		m.StageButton();
@@ -587,7 +587,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C9ItemTutorialTakesOneTapThenGivesFreePlacementForNothing()
+	public void ItemTutorialTakesOneTapThenGivesFreePlacementForNothing()
 	{
 		Play(4);
 		var steps = F<List<GameObject>>("tutorialStage4List");
@@ -605,7 +605,7 @@ public class BilliardTests : SceneTest
 	}
 
 	[Fact]
-	public void C9TutorialsOfStages2_6_7StepAreRecordedAndSkippedOnReplay()
+	public void TutorialsOfStages2_6_7StepAreRecordedAndSkippedOnReplay()
 	{
 		int[] stages = { 2, 6, 7 };
 		foreach (int n in stages)
@@ -650,7 +650,7 @@ public class BilliardTests : SceneTest
 	static GameObject Guard(AnimationEndDialog d) { return Get<GameObject>(d, "guardDialog"); }
 
 	[Fact]
-	public void C10NegativeCountsAgainNeutralStopsAsking()
+	public void NegativeCountsAgainNeutralStopsAsking()
 	{
 		var dialogs = new List<AnimationEndDialog>();
 		for (int i = 0; i < 3; i++)

@@ -1,4 +1,4 @@
-// D1-D4: circle mode played from start to result, and the rules they rest on.
+// Circle mode played from start to result, and the rules it rests on.
 using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames;
@@ -81,7 +81,7 @@ public class CircleTests : SceneTest
 	Target Own() { return Targets.First(t => t != null && t.color == player.color); }
 
 	[Fact]
-	public void D1_StartBuildsTheStageCirclesTargetsAndTexts()
+	public void StartBuildsTheStageCirclesTargetsAndTexts()
 	{
 		Play(5);
 		Frames(1);
@@ -113,7 +113,7 @@ public class CircleTests : SceneTest
 	}
 
 	[Fact]
-	public void D2_OwnColorDestroysTargetsUntilTheStageIsCleared()
+	public void OwnColorDestroysTargetsUntilTheStageIsCleared()
 	{
 		var server = Server;
 		StageSelectManager.Level = 3;
@@ -142,7 +142,7 @@ public class CircleTests : SceneTest
 	}
 
 	[Fact]
-	public void D3_OutOfMovesOffersOneContinueThenTheGameIsOver()
+	public void OutOfMovesOffersOneContinueThenTheGameIsOver()
 	{
 		Play(1);
 		var dialog = Slot<GameObject>("continueParent");
@@ -167,7 +167,7 @@ public class CircleTests : SceneTest
 	}
 
 	[Fact]
-	public void D4_CirclesTurnByPatternAndTheBaseChildKeepsItsRotation()
+	public void CirclesTurnByPatternAndTheBaseChildKeepsItsRotation()
 	{
 		// speed 1, direction, pattern: Normal, Normal reversed, Stop90, Slowly45, Accel180, and the
 		// last three reversed (they pass 0/360 at once)

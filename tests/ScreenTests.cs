@@ -1,4 +1,4 @@
-// E2–E6, E9–E13: shared screens, services and small behaviours, each from the MonoBehaviour the
+// Shared screens, services and small behaviours, each from the MonoBehaviour the
 // engine starts or the public handler its button calls; the test stands in for the scene.
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ public class ScreenTests : SceneTest
 	// what the player sees
 	static bool On(object o, string name) { return Get<GameObject>(o, name).activeSelf; }
 
-	// E2: the shop scene with balls 1..9, "ball n" priced n*100, rate 1 + n/2
+	// The shop scene with balls 1..9, "ball n" priced n*100, rate 1 + n/2
 	static BallChangeManager Shop()
 	{
 		var shop = Make<BallChangeManager>();
@@ -109,7 +109,7 @@ public class ScreenTests : SceneTest
 		Assert.Equal(0, BallChangeManager.BallLoad(2));
 	}
 
-	// E3: a launch after the last login date (null: first launch) at streak day sub
+	// A launch after the last login date (null: first launch) at streak day sub
 	static LoginBonusManager Launch(DateTime? last, int sub = 0)
 	{
 		if (last.HasValue)
@@ -180,7 +180,6 @@ public class ScreenTests : SceneTest
 		});
 	}
 
-	// E4
 	static void SaveDate(DateTime d) { LoginTimer.Year = d.Year; LoginTimer.Month = d.Month; LoginTimer.Day = d.Day; }
 
 	[Fact]
@@ -222,7 +221,6 @@ public class ScreenTests : SceneTest
 		Assert.Equal(500, LoginTimer.DailyBest);
 	}
 
-	// E5
 	[Fact]
 	public void HelpPagesOpenWalkAndClose()
 	{
@@ -245,7 +243,7 @@ public class ScreenTests : SceneTest
 		Assert.Equal("---<> closed", shown());
 	}
 
-	// E6: the scene's dialog texts; reset as the editor's OnValidate fills the buttons
+	// The scene's dialog texts; reset as the editor's OnValidate fills the buttons
 	static ReviewDialog Review()
 	{
 		var review = Make<ReviewDialog>();
@@ -286,7 +284,6 @@ public class ScreenTests : SceneTest
 		Assert.Empty(Application.openedUrls);
 	}
 
-	// E9
 	[Fact]
 	public void GooglePlayGamesSignsInOutAndReportsAScore()
 	{
@@ -305,7 +302,7 @@ public class ScreenTests : SceneTest
 		Assert.Equal(new KeyValuePair<string, long>("board", 1234), platform.ReportedScores.Single());
 	}
 
-	// E10: a rewarded ad watched with the listener set just after the show call
+	// A rewarded ad watched with the listener set just after the show call
 	[Fact]
 	public void RewardedAdListenersAddALifeUpToFiveAndReloadTheAd()
 	{
@@ -330,7 +327,6 @@ public class ScreenTests : SceneTest
 		Assert.Equal(4, watch("End", 4));
 	}
 
-	// E11
 	[Fact]
 	public void AnimationHelpersActAtTheEndOfTheirClip()
 	{
@@ -407,7 +403,6 @@ public class ScreenTests : SceneTest
 		Assert.All(dropped, d => Assert.True(d.gameObject.activeSelf && Mathf.Abs(d.position.y - 1.6f) < 1e-4f));
 	}
 
-	// E12
 	[Fact]
 	public void MoversTurnSlideAndKeepTheirPose()
 	{
@@ -484,7 +479,6 @@ public class ScreenTests : SceneTest
 		Assert.Equal(new[] { -1f, 1f }, flips.Select(f => f.transform.localScale.x).Distinct().OrderBy(x => x));
 	}
 
-	// E13
 	[Fact]
 	public void LibraryCallsComputeStagesTrajectoriesAndAngles()
 	{

@@ -1,4 +1,4 @@
-// E1 ranking, E7 rating stats, E8 install report and the history, against the game server
+// Ranking, rating stats, install report and the history, against the game server
 // stand-in (stubs/Server) started on a free port and reached through GAME_SERVER.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// S1: the start.
+// The start.
 using UnityEngine;
 using Xunit;
 
