@@ -19,26 +19,22 @@ public partial class BilliardManager : MonoBehaviour
 
     public static void StarRecord(int stageNum, int value)
     {
-        string starNumber = "StarSave";
-        PlayerPrefs.SetInt(starNumber + stageNum, value);
+        PlayerPrefs.SetInt("StarSave" + stageNum, value);
     }
 
     public static int StarLoad(int stageNum)
     {
-        string starNumber = "StarSave";
-        return PlayerPrefs.GetInt(starNumber + stageNum);
+        return PlayerPrefs.GetInt("StarSave" + stageNum);
     }
 
     public static void TutorialRecord(int stageNum, int value)
     {
-        string starNumber = "TutorialSave";
-        PlayerPrefs.SetInt(starNumber + stageNum, value);
+        PlayerPrefs.SetInt("TutorialSave" + stageNum, value);
     }
 
     public static int TutorialLoad(int stageNum)
     {
-        string starNumber = "TutorialSave";
-        return PlayerPrefs.GetInt(starNumber + stageNum);
+        return PlayerPrefs.GetInt("TutorialSave" + stageNum);
     }
 
     // ステージ
