@@ -2287,7 +2287,7 @@ public partial class BilliardManager : MonoBehaviour
             return;
         }
 
-        nextOrder = (BallEnemy.Type)(int)System.Enum.Parse(typeof(BallEnemy.Type), orderList1[nowOrder]);
+        nextOrder = (BallEnemy.Type)System.Enum.Parse(typeof(BallEnemy.Type), orderList1[nowOrder]);
 
         for (int i = 0, iz = orderImageList.Count; i < iz; i++)
         {
