@@ -2185,9 +2185,8 @@ public partial class BilliardManager : MonoBehaviour
         finishEffect.SetActive(true);
 
         // スコア計算
-        int score = scoreModeScore;
         scoreModeScoreTemp = scoreModeScore;
-        scoreModeScore = (int)(score * scoreModeScoreRate);
+        scoreModeScore = (int)(scoreModeScore * scoreModeScoreRate);
         scoreModeRateScoreTemp = scoreModeScore - scoreModeScoreTemp;
         magnificationScoreText.text = "+" + scoreModeRateScoreTemp.ToString();
 
