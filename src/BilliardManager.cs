@@ -2054,21 +2054,21 @@ public partial class BilliardManager : MonoBehaviour
 
     private void GoalGenerate()
     {
-        string[] move = null;
+        string[] wallTypes = null;
         if (ScoreMode)
         {
-            move = StageScoreMode.Hall.Split(new char[] { ',' });
+            wallTypes = StageScoreMode.Hall.Split(new char[] { ',' });
         }
         else
         {
-            move = StageBilliard.Hall.Split(new char[] { ',' });
+            wallTypes = StageBilliard.Hall.Split(new char[] { ',' });
         }
 
         for (int i = 0, iz = goalWallArray.Count; i < iz; i++)
         {
             if (goalWallArray[i] == null) continue;
 
-            goalWallArray[i].Initialize(int.Parse(move[i]));
+            goalWallArray[i].Initialize(int.Parse(wallTypes[i]));
         }
     }
 
