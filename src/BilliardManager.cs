@@ -2813,37 +2813,37 @@ public partial class BilliardManager : MonoBehaviour
             // スコア表記
             scoreModeNum++;
 
-            int camScore = 0;
+            int addScore = 0;
 
             if (feverFlg)
             {
-                camScore = 21;
+                addScore = 21;
             }
             else
             {
-                camScore = 14;
+                addScore = 14;
             }
 
             if (et == BallEnemy.Type.Order4)
             {
-                camScore *= 3;
+                addScore *= 3;
             }
             else if (et == BallEnemy.Type.Order5)
             {
-                camScore *= 2;
+                addScore *= 2;
             }
 
             if (feverFlg)
             {
-                scoreModeLastScoreFever += camScore;
+                scoreModeLastScoreFever += addScore;
             }
             else
             {
-                scoreModeLastScoreNormal += camScore;
+                scoreModeLastScoreNormal += addScore;
             }
 
 
-            scoreModeScore += camScore;
+            scoreModeScore += addScore;
             scoreModeScoreText.text = scoreModeScore.ToString();
 
             // フィーバーゲージ
