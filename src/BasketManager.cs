@@ -2793,9 +2793,9 @@ public class BasketManager : MonoBehaviour
         }
 
         Vector3 pos = Input.mousePosition; // マウスの座標を取得
-        Vector3 scanner = uiCamera.ScreenToWorldPoint(pos);
-        scanner.z = 10f;
-        trTemp.transform.position = scanner;
+        Vector3 worldPosition = uiCamera.ScreenToWorldPoint(pos);
+        worldPosition.z = 10f;
+        trTemp.transform.position = worldPosition;
         trTemp.transform.localPosition = new Vector3(trTemp.transform.localPosition.x, trTemp.transform.localPosition.y, 0);
 
         if (active)
