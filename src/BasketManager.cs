@@ -1355,23 +1355,23 @@ public class BasketManager : MonoBehaviour
             }
         }
 
-        if (numGauge.fillAmount < (float)nNum / (float)cNum)
+        if (numGauge.fillAmount < (float)nNum / cNum)
         {
             numGauge.fillAmount += 0.05f;
         }
-        if (scoreGauge.fillAmount < (float)nScore / (float)cScore)
+        if (scoreGauge.fillAmount < (float)nScore / cScore)
         {
             scoreGauge.fillAmount += 0.05f;
         }
-        if (continuesGauge.fillAmount < (float)nChain / (float)cChain)
+        if (continuesGauge.fillAmount < (float)nChain / cChain)
         {
             continuesGauge.fillAmount += 0.05f;
         }
-        if (excellentGauge.fillAmount < (float)nExcellent / (float)cExcellent)
+        if (excellentGauge.fillAmount < (float)nExcellent / cExcellent)
         {
             excellentGauge.fillAmount += 0.05f;
         }
-        if (missGauge.fillAmount > (float)tMiss / (float)gMiss)
+        if (missGauge.fillAmount > (float)tMiss / gMiss)
         {
             missGauge.fillAmount -= 0.05f;
         }
@@ -1905,7 +1905,7 @@ public class BasketManager : MonoBehaviour
 		string difference = string.Empty;
 		if(score >= ScoreModeBest)
 		{
-			difference = "+" + (int)(score - ScoreModeBest);
+			difference = "+" + (score - ScoreModeBest);
 			if(score > ScoreModeBest)
 			{
 				if(!DebugMode)
@@ -1939,7 +1939,7 @@ public class BasketManager : MonoBehaviour
 
 	private string Change(int i)
 	{
-		float f = ((float)i/(float)allShootNum * 10f);
+		float f = ((float)i/allShootNum * 10f);
 		float roundFloat = f * RangeMemori;
 		roundFloat = Mathf.Round (roundFloat);
 		roundFloat = roundFloat / 10f;
@@ -2002,7 +2002,7 @@ public class BasketManager : MonoBehaviour
 		{
 			ScoreModeCombo = nChain;
 		}
-		score += (int)((float)score * ((float)HomeManager.BallPlusScore(BallChangeManager.SelectBall) / (float)RangeMemori));
+		score += (int)((float)score * ((float)HomeManager.BallPlusScore(BallChangeManager.SelectBall) / RangeMemori));
 
 		ScoreModeCoinGift();
 
@@ -2711,7 +2711,7 @@ public class BasketManager : MonoBehaviour
 
 		if (stageOneTime > 0)
 		{
-			oneTimer = (float)stageOneTime;
+			oneTimer = stageOneTime;
 			oneTimerText.text = ((int)oneTimer).ToString();
 			oneTimerText.gameObject.SetActive(true);
 		}
