@@ -1918,8 +1918,7 @@ public class BasketManager : MonoBehaviour
 		}
 		else
 		{
-			int minus = score - ScoreModeBest;
-			difference = "" + minus;
+			difference = "" + (score - ScoreModeBest);
 		}
 		scoreBestText.text = ScoreModeBest + Kakko(difference);
 
@@ -1939,8 +1938,7 @@ public class BasketManager : MonoBehaviour
 
 	private string Change(int i)
 	{
-		float f = ((float)i/allShootNum * 10f);
-		float roundFloat = f * RangeMemori;
+		float roundFloat = ((float)i/allShootNum * 10f) * RangeMemori;
 		roundFloat = Mathf.Round (roundFloat);
 		roundFloat = roundFloat / 10f;
 		return roundFloat.ToString();
