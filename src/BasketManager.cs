@@ -763,10 +763,10 @@ public class BasketManager : MonoBehaviour
 		}
 
 		//デバッグ
-		float roundMemoriPosition = SupportLeftRight  * RangeMemori;
-		roundMemoriPosition = Mathf.Round (roundMemoriPosition);
-		roundMemoriPosition = roundMemoriPosition / RangeMemori;
-		DebugSupportLeftRight.text = "ブレ率 " + roundMemoriPosition;
+		float roundSupportLeftRight = SupportLeftRight  * RangeMemori;
+		roundSupportLeftRight = Mathf.Round (roundSupportLeftRight);
+		roundSupportLeftRight = roundSupportLeftRight / RangeMemori;
+		DebugSupportLeftRight.text = "ブレ率 " + roundSupportLeftRight;
 
 
         if (condRule == 2 && !slowMode && !endFlg)
