@@ -900,12 +900,12 @@ public class CircleManager : MonoBehaviour
             ResultManager.Star = 3;
             star3 = 1;
         }
-        else if ((float)moves / (float)maxMoves >= 0.5f)
+        else if ((float)moves / maxMoves >= 0.5f)
         {
             ResultManager.Star = 2;
             star2 = 1;
         }
-        else if ((float)moves / (float)maxMoves < 0.5f)
+        else if ((float)moves / maxMoves < 0.5f)
         {
             ResultManager.Star = 1;
             star1 = 1;
