@@ -806,11 +806,11 @@ public class CircleManager : MonoBehaviour
     /// <summary>
     /// ネストのセット
     /// </summary>
-    /// <param name="targetDummy"></param>
+    /// <param name="nestTarget"></param>
     /// <param name="Id"></param>
-    private void NestGenerate(GameObject targetDummy, int Id)
+    private void NestGenerate(GameObject nestTarget, int Id)
     {
-        targetDummy.SetActive(true);
+        nestTarget.SetActive(true);
 
         // ネスト用のステージ番号をNestFileにセット
         StageNest.StageSet(Id);
@@ -845,9 +845,9 @@ public class CircleManager : MonoBehaviour
         Circle circleClone = Instantiate(circle);
 
         // 親オブジェクトをセット
-        circleClone.transform.SetParent(targetDummy.transform, true);
+        circleClone.transform.SetParent(nestTarget.transform, true);
         // サイズ設定
-        circleClone.transform.localScale = new Vector3(circle.transform.localScale.x * (StageNest.Size + (1.0f - targetDummy.transform.localScale.x)), circle.transform.localScale.y * (StageNest.Size + (1.0f - targetDummy.transform.localScale.x)), circle.transform.localScale.z);
+        circleClone.transform.localScale = new Vector3(circle.transform.localScale.x * (StageNest.Size + (1.0f - nestTarget.transform.localScale.x)), circle.transform.localScale.y * (StageNest.Size + (1.0f - nestTarget.transform.localScale.x)), circle.transform.localScale.z);
 
         // 表示オブジェクト位置を決定
         circleClone.transform.localPosition = new Vector3(circle.transform.localPosition.x + int.Parse(tmpCenter[0]), circle.transform.localPosition.y + int.Parse(tmpCenter[1]), circle.transform.position.z);
