@@ -52,9 +52,9 @@ public class BallAll : MonoBehaviour {
 
         if (col.gameObject.tag == "Conveyor")
         {
-            Vector3 distance = this.transform.position;
+            Vector3 position = this.transform.position;
             Gimmick gimmick = col.gameObject.GetComponent<Gimmick>();
-            this.transform.position = new Vector3(distance.x + gimmick.left * 0.01f, distance.y, distance.z);
+            this.transform.position = new Vector3(position.x + gimmick.left * 0.01f, position.y, position.z);
         }
     }
 
@@ -62,10 +62,10 @@ public class BallAll : MonoBehaviour {
     {
         if (col.gameObject.tag == "Bumper")
         {
-            Animator gimmick = col.gameObject.GetComponent<Gimmick>().bumperAnimation;
-            gimmick.enabled = true;
-            gimmick.gameObject.SetActive(false);
-            gimmick.gameObject.SetActive(true);
+            Animator bumperAnimator = col.gameObject.GetComponent<Gimmick>().bumperAnimation;
+            bumperAnimator.enabled = true;
+            bumperAnimator.gameObject.SetActive(false);
+            bumperAnimator.gameObject.SetActive(true);
             AudioManager.Play(Audio.SeGimmickBumper);
 
         }
