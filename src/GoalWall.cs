@@ -32,7 +32,7 @@ public class GoalWall : MonoBehaviour
     {
         type = (Type)t;
 
-        if (type == Type.AbsorbHole || type == 0)
+        if (type == Type.AbsorbHole || type == Type.NoneHole)
         {
             boxCollider.enabled = false;
             image.enabled = false;
