@@ -315,7 +315,7 @@ public class Gimmick : MonoBehaviour
 
     private void GenerateBreakEffect()
     {
-        GameObject obj = GameObject.Instantiate(breakWallEffect) as GameObject;
+        GameObject obj = GameObject.Instantiate(breakWallEffect);
         //登録
         obj.transform.SetParent(breakWallEffect.transform.parent);
         //スケール再設定
@@ -329,7 +329,7 @@ public class Gimmick : MonoBehaviour
 
     private void GenerateBreakSmallEffect()
     {
-        GameObject obj = GameObject.Instantiate(breakSmallWallEffect) as GameObject;
+        GameObject obj = GameObject.Instantiate(breakSmallWallEffect);
         //登録
         obj.transform.SetParent(breakSmallWallEffect.transform.parent);
         //スケール再設定
