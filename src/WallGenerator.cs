@@ -13,14 +13,14 @@ public class WallGenerator : MonoBehaviour {
 
     void WallGenerate(GameObject ga, float x)
     {
-        GameObject reflectEffect = Instantiate(ga);
+        GameObject wall = Instantiate(ga);
 
-        reflectEffect.transform.SetParent(this.transform, true);
+        wall.transform.SetParent(this.transform, true);
 
-        reflectEffect.transform.localScale = new Vector3(1, 1, 1);
+        wall.transform.localScale = new Vector3(1, 1, 1);
 
-        reflectEffect.transform.localPosition = new Vector3(x, 0, 0);
+        wall.transform.localPosition = new Vector3(x, 0, 0);
 
-        reflectEffect.gameObject.SetActive(true);
+        wall.gameObject.SetActive(true);
     }
 }
