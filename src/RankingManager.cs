@@ -111,8 +111,7 @@ public class RankingManager : MonoBehaviour {
 				if (rankingItemList [i] == null) {
 					continue;
 				}
-				Vector3 localPosition = rankingItemList [i].transform.position;
-				if (localPosition.y > 4.453f || rankingItemList [i].transform.position.y < -4.453f) {
+				if (rankingItemList [i].transform.position.y > 4.453f || rankingItemList [i].transform.position.y < -4.453f) {
 					rankingItemList [i].itemChild.gameObject.SetActive (false);
 				} else {
 					rankingItemList [i].itemChild.gameObject.SetActive (true);
