@@ -13,10 +13,8 @@ public class RewardFirstThrow : MonoBehaviour {
 			return;
 		}
 
-		string deviceId = Utility.DeviceId;
-
 		JsonOperation jo = JsonManager.Create ("http://203.0.113.10:8080/CFReward/rest/user/insert_install_info", Success,
-		                                       "device_id", deviceId,
+		                                       "device_id", Utility.DeviceId,
 		                                       "package_name", Cross.Android.UserData.PackageName,
 		                                       "referrer_string", "-1");
 		jo.Start ();
