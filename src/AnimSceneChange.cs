@@ -20,8 +20,7 @@ public class AnimSceneChange : MonoBehaviour
 
             if (firstTutaAnimInfo.normalizedTime >= 1)
             {
-                ScreenFadeManager fm = ScreenFadeManager.Instance;
-                fm.FadeOut(0.3f, Color.black, () =>
+                ScreenFadeManager.Instance.FadeOut(0.3f, Color.black, () =>
                 {
 					Application.LoadLevel("Result");
                 });

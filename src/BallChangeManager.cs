@@ -57,15 +57,13 @@ public class BallChangeManager : MonoBehaviour
 
     public static void BallRecord(int num, int value)
     {
-        string s = "BallSave";
-        PlayerPrefs.SetInt(s + num, value);
+        PlayerPrefs.SetInt("BallSave" + num, value);
         PlayerPrefs.Save();
     }
 
     public static int BallLoad(int num)
     {
-        string s = "BallSave";
-        return PlayerPrefs.GetInt(s + num);
+        return PlayerPrefs.GetInt("BallSave" + num);
     }
 
 	void Start()

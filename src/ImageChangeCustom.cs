@@ -50,7 +50,7 @@ public class ImageChangeCustom : ImageChange
 
     void GenerateDrop()
     {
-        GameObject generate = Instantiate(generateObject) as GameObject;
+        GameObject generate = Instantiate(generateObject);
 
         generate.transform.SetParent(generateObject.transform.parent, true);
 
