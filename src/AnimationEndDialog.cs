@@ -17,7 +17,7 @@ public class AnimationEndDialog : MonoBehaviour
     private BilliardManager billiardManager;
     [SerializeField]
     private float soundTimer = 0.99f;
-    private float soundTimer2 = 0.25f;
+    private float dialogTimer = 0.25f;
     
     protected AnimatorStateInfo firstTutaAnimInfo;
 
@@ -73,8 +73,8 @@ public class AnimationEndDialog : MonoBehaviour
 
         if (firstFlg && !firstFlg2)
         {
-            soundTimer2 -= Time.deltaTime;
-            if (soundTimer2 < 0)
+            dialogTimer -= Time.deltaTime;
+            if (dialogTimer < 0)
             {
                 dialog.SetActive(true);
                 firstFlg2 = true;
