@@ -9,16 +9,16 @@ public class AnimSceneChange : MonoBehaviour
 {
     [SerializeField] private Animator firstAnim;
 
-    private AnimatorStateInfo firstTutaAnimInfo;
+    private AnimatorStateInfo firstAnimInfo;
 
     void Update()
     {
         // Skips the check while no controller is assigned, since there is then no state to read.
         if (firstAnim.runtimeAnimatorController != null)
         {
-            firstTutaAnimInfo = firstAnim.GetCurrentAnimatorStateInfo(0);
+            firstAnimInfo = firstAnim.GetCurrentAnimatorStateInfo(0);
 
-            if (firstTutaAnimInfo.normalizedTime >= 1)
+            if (firstAnimInfo.normalizedTime >= 1)
             {
                 ScreenFadeManager.Instance.FadeOut(0.3f, Color.black, () =>
                 {

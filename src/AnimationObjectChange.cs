@@ -11,15 +11,15 @@ public class AnimationObjectChange : MonoBehaviour {
     [SerializeField]
     private float changeTime = 1.0f;
 
-    private AnimatorStateInfo firstTutaAnimInfo;
+    private AnimatorStateInfo firstAnimInfo;
 
     // Update
     void Update()
     {
         if (firstAnim.runtimeAnimatorController != null)
         {
-            firstTutaAnimInfo = firstAnim.GetCurrentAnimatorStateInfo(0);
-            if (firstTutaAnimInfo.normalizedTime >= changeTime)
+            firstAnimInfo = firstAnim.GetCurrentAnimatorStateInfo(0);
+            if (firstAnimInfo.normalizedTime >= changeTime)
             {
                 firstObject.SetActive(false);
                 secondObject.SetActive(true);
