@@ -983,7 +983,7 @@ public class BasketManager : MonoBehaviour
 
 
         //Score
-        Image scoreImage = Instantiate(scoreBack) as Image;
+        Image scoreImage = Instantiate(scoreBack);
 		scoreImage.transform.SetParent(go.transform);
 		scoreImage.transform.localScale = scoreBack.transform.localScale * 1f;
 		scoreImage.transform.localPosition = new Vector3(0f, 5f, 0f);
@@ -1013,7 +1013,7 @@ public class BasketManager : MonoBehaviour
         {
             underNum++;
         }
-        Image pointImage = Instantiate(pointBack) as Image;
+        Image pointImage = Instantiate(pointBack);
 		pointImage.transform.SetParent(go.transform);
 		pointImage.transform.localScale = scoreBack.transform.localScale * 1f;
         pointImage.transform.localPosition = new Vector3(LocationSet(underMove, underNum), -80f, 0f);
@@ -1027,7 +1027,7 @@ public class BasketManager : MonoBehaviour
         {
             underNum++;
         }
-        Image excelImage = Instantiate(excellentBack) as Image;
+        Image excelImage = Instantiate(excellentBack);
 		excelImage.transform.SetParent(go.transform);
 		excelImage.transform.localScale = scoreBack.transform.localScale * 1f;
         excelImage.transform.localPosition = new Vector3(LocationSet(underMove, underNum), -80f, 0f);
@@ -1041,7 +1041,7 @@ public class BasketManager : MonoBehaviour
         {
             underNum++;
         }
-        Image comboImage = Instantiate(comboBack) as Image;
+        Image comboImage = Instantiate(comboBack);
 		comboImage.transform.SetParent(go.transform);
 		comboImage.transform.localScale = scoreBack.transform.localScale * 1f;
         comboImage.transform.localPosition = new Vector3(LocationSet(underMove, underNum), -80f, 0f);
@@ -1113,7 +1113,7 @@ public class BasketManager : MonoBehaviour
 
     void StampCreate(bool score, GameObject go)
     {
-        GameObject stampGO = Instantiate(clearStamp) as GameObject;
+        GameObject stampGO = Instantiate(clearStamp);
         stampGO.transform.SetParent(go.transform);
         stampGO.transform.localScale = clearStamp.transform.localScale * 1f;
         if (score)
@@ -2461,7 +2461,7 @@ public class BasketManager : MonoBehaviour
 		{
 			Time.timeScale = 0f;
 			pauseFlg = true;
-			GameObject pauseSet = Instantiate(pauseSetObject) as GameObject;
+			GameObject pauseSet = Instantiate(pauseSetObject);
 			pauseSet.transform.SetParent(pauseSetObject.transform.parent);
 			pauseSet.transform.localScale = pauseSetObject.transform.localScale;
 			pauseSet.transform.localPosition = pauseSetObject.transform.localPosition;
@@ -2661,7 +2661,7 @@ public class BasketManager : MonoBehaviour
 	//behindにボールを生成　それをNEXTへ
 	private void GenerateBall()
 	{
-		Ball generateBall = Instantiate(ball) as Ball;
+		Ball generateBall = Instantiate(ball);
 		generateBall.transform.SetParent(ball.transform.parent);
 
 		generateBall.transform.localScale = Vector3.zero;
@@ -2725,7 +2725,7 @@ public class BasketManager : MonoBehaviour
 
 	private GameObject GenerateBallDummy()
 	{
-		GameObject ballDummyGenerate = Instantiate(ballDummy) as GameObject;
+		GameObject ballDummyGenerate = Instantiate(ballDummy);
 		ballDummyGenerate.transform.SetParent(ball.transform.parent);
 
 		ballDummyGenerate.transform.localScale = ballDummy.transform.localScale;
@@ -2783,7 +2783,7 @@ public class BasketManager : MonoBehaviour
         TrailRenderer trailTemp;
         if (trTemp == null)
         {
-            trailTemp = Instantiate(fingerTrail) as TrailRenderer;
+            trailTemp = Instantiate(fingerTrail);
             trailTemp.transform.SetParent(fingerTrail.transform.parent);
             trailTemp.transform.localScale = fingerTrail.transform.localScale;
             trailTemp.transform.position = fingerTrail.transform.position;
