@@ -180,7 +180,7 @@ public partial class BilliardManager : MonoBehaviour
 
     #endregion
 
-    #region MyRegion
+    #region Stage View
 
     [SerializeField]
     private LineRenderer lineRenderer;
@@ -499,7 +499,7 @@ public partial class BilliardManager : MonoBehaviour
 
     #endregion
 
-    #region Add15
+    #region Tutorial
 
     //チュートリアルフラグ
     private bool tutorialMode;
