@@ -18,7 +18,7 @@ public class Circle : MonoBehaviour
 	float timeCorrect = 50.0f;
 	public float rotateSpeed = 1.0f;
 	public int rotateVec = 1;	//方向
-	public int rotatePattern = 1;	//投げ方
+	public int rotatePattern = 1;	//回転パターン
 	public float rotateSpeedP = 1.0f;
 	public int rotateVecP = 1;
 	private int pointCount;

@@ -217,7 +217,7 @@ public class CircleManager : MonoBehaviour
     private float finishEffectTimer = 0.5f;
 
     /// <summary>
-    /// ゲームオーバー判定閾値
+    /// 残りターゲット数（0以下でクリア）
     /// </summary>
     private int restTarget;
 

@@ -29,8 +29,6 @@ public class LoginTimer : MonoBehaviour {
 	{
 		get
 		{
-			// PlayerPrefs.GetInt returns 0 for an absent key, and Start takes a zero Year to mean
-			// no saved date.
 			return PlayerPrefs.GetInt(OneLoginSecondSave);
 		}
 		set
@@ -67,6 +65,8 @@ public class LoginTimer : MonoBehaviour {
 	{
 		get
 		{
+			// PlayerPrefs.GetInt returns 0 for an absent key, and Start takes a zero Year to mean
+			// no saved date.
 			return PlayerPrefs.GetInt(YearSave);
 		}
 		set
